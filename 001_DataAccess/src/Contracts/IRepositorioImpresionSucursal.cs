@@ -1,0 +1,9 @@
+using Common.Entities;
+
+namespace DataAccess.Contracts
+{
+    public interface IRepositorioImpresionSucursal : IRepositorioGenerico<ImpresionSucursal>
+    {
+        ImpresionSucursal datosImpresionSucursal(long idSucursal);
+    }
+}

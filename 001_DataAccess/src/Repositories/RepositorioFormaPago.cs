@@ -1,0 +1,45 @@
+using Common.Entities;
+using DataAccess.Contracts;
+using MySql.Data.MySqlClient;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Common.Objetos;
+using Common.ValueObjects;
+
+namespace DataAccess.Repositories
+{
+    public class RepositorioFormaPago : RepositorioMaestro, IRepositorioFormaPago
+    {
+        private string selectCatalogo;
+        public RepositorioFormaPago()
+        {
+            selectCatalogo = string.Format("select idFormaPago,descripcion,cantidadMinima,comision,requiereReferencia from {0}",
+                Tablas.FORMA_PAGO);
+        }
+
+        public IEnumerable<FormaPago> entityList()
+        {
+            List<FormaPago> formasPago = new List<FormaPago>();
+            DataTable dt = new DataTable();
+            dt = ExecuteReader(selectCatalogo, TipoConexion.Matriz);
+            if (dt.Rows.Count > 0)
+            {
+                foreach (DataRow row in dt.Rows)
+                {
+                    formasPago.Add(new FormaPago()
+                    {
+                        idFormaPago = int.Parse(row["idFormaPago"].ToString()),
+                        descripcion = row["descripcion"].ToString(),
+                        cantidadMinima = double.Parse(row["cantidadMinima"].ToString()),
+                        comision = double.Parse(row["comision"].ToString()),
+                        requiereReferencia = row["requiereReferencia"].ToString().Equals("1")
+
+                    });
+                }
+            }
+            return formasPago;
+
+        }
+    }
+}

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
+using Objetos = Common.Objetos;
 
 namespace DataAccess.Repositories
 {
@@ -1084,5 +1085,10 @@ namespace DataAccess.Repositories
             return 0;
         }
         #endregion METODOS
+
+        public int entityRemove(long id, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -41,5 +41,20 @@ namespace DataAccess.Repositories
             return formasPago;
 
         }
+
+        public long entityAdd(FormaPago entity, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
+
+        public int entityRemove(long id, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
+
+        public long entityUpdate(FormaPago entity, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -12,6 +12,8 @@ using Common.Objetos;
 using Common.Utils;
 using System.Runtime.InteropServices.ComTypes;
 using Common.Cache;
+using Entities = Common.Entities;
+using ValueObjects = Common.ValueObjects;
 
 namespace DataAccess.Repositories
 {
@@ -750,5 +752,14 @@ namespace DataAccess.Repositories
             return true;
         }
 
+        public IEnumerable<Entities.MovimientoSucursal> entityList()
+        {
+            throw new NotSupportedException();
+        }
+
+        public int entityRemove(long id, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -367,5 +367,20 @@ namespace DataAccess.Repositories
             return despago;
             
         }
+
+        public IEnumerable<Pago> entityList()
+        {
+            throw new NotSupportedException();
+        }
+
+        public int entityRemove(long id, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
+
+        public long entityUpdate(Pago entity, TipoConexion tipoConexion)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -1,0 +1,8 @@
+using Common.Entities;
+
+namespace DataAccess.Contracts
+{
+    public interface IRepositorioFormaPago : IRepositorioGenerico<FormaPago>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Catalogs
+{
+    public class CatalogoGenerico
+    {
+    }
+}

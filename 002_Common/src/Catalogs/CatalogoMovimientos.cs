@@ -1,0 +1,7 @@
+namespace Common.Catalogs
+{
+    public class CatalogoMovimientos
+    {
+        public int idCatalogoMovimiento { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Entities
+{
+    public class FormaPago
+    {
+        public int idFormaPago { get; set; }
+        public string descripcion { get; set; }
+        public double cantidadMinima { get; set; }
+        public double comision { get; set; }
+        public bool requiereReferencia { get; set; }
+    }
+}

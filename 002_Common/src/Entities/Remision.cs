@@ -1,0 +1,10 @@
+using Common.Catalogs;
+
+namespace Common.Entities
+{
+    public class Remision
+    {
+        public int consecutivo { get; set; }
+        public CatalogoTipoRemision tipo { get; set; }
+    }
+}

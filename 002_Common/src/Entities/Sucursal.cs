@@ -1,0 +1,7 @@
+namespace Common.Entities
+{
+    public class Sucursal
+    {
+        public long idSucursal { get; set; }
+    }
+}

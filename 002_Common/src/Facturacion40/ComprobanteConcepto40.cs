@@ -1,0 +1,6 @@
+namespace Common.Facturacion40
+{
+    public class ComprobanteConcepto40
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Listados
+{
+    public class ListadoPresupuestoRemision
+    {
+    }
+}

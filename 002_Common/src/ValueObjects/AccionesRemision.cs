@@ -1,0 +1,7 @@
+namespace Common.ValueObjects
+{
+    public enum AccionesRemision
+    {
+        BUSCAR_COTIZACION = 1
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.ValueObjects
+{
+    public enum Elemento
+    {
+        Pedido,
+        Flete,
+        Envio,
+        Ticket
+    }
+}

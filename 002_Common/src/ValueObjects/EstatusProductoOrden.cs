@@ -1,0 +1,9 @@
+namespace Common.ValueObjects
+{
+    public enum EstatusProductoOrden
+    {
+        SIN_SURTIR,
+        Completo,
+        Incompleto
+    }
+}

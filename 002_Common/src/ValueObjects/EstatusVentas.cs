@@ -1,0 +1,8 @@
+namespace Common.ValueObjects
+{
+    public enum EstatusVentas
+    {
+        ABIERTO,
+        CANCELADO
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.ValueObjects
+{
+    public enum TipoConexion
+    {
+        Default,
+        Matriz,
+        Sucursal,
+        Local,
+        Internet
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.ValueObjects
+{
+    public enum TipoOrden
+    {
+        NormalPedido,
+        COMPRA = NormalPedido
+    }
+}

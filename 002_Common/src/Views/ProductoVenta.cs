@@ -1,0 +1,6 @@
+namespace Common.Views
+{
+    public class ProductoVenta
+    {
+    }
+}

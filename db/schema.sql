@@ -1,0 +1,197 @@
+-- Esquema de cada base de datos (Default, Matriz, Sucursal, Local, Internet).
+-- Un indicador que el codigo compara con "1" es INT, no TINYINT(1); una fecha vacia es '0001-01-01 00:00:00'.
+
+create table formapago (
+  idFormaPago int not null primary key,
+  descripcion varchar(100) not null default '',
+  cantidadMinima double not null default 0,
+  comision double not null default 0,
+  requiereReferencia int not null default 0
+);
+
+create table folio (
+  idFolio int not null,
+  idSucursal bigint not null,
+  consecutivo int not null,
+  primary key (idFolio, idSucursal)
+);
+
+delimiter ;;
+create function obtenerSecuencia(pIdFolio int, pIdSucursal bigint) returns int
+modifies sql data
+begin
+  insert into folio (idFolio, idSucursal, consecutivo) values (pIdFolio, pIdSucursal, 1)
+    on duplicate key update consecutivo = consecutivo + 1;
+  return (select consecutivo from folio where idFolio = pIdFolio and idSucursal = pIdSucursal);
+end;;
+delimiter ;
+
+create table sucursal (
+  idSucursal bigint not null primary key,
+  descripcion varchar(100) not null default ''
+);
+
+create table persona (
+  idPersona bigint not null primary key,
+  nombre varchar(100) not null default '',
+  apellidoPaterno varchar(100) not null default '',
+  apellidoMaterno varchar(100) not null default '',
+  tipoPersona char(1) not null default 'F'
+);
+
+create table cliente (
+  idCliente bigint not null primary key,
+  idPersona bigint not null
+);
+
+create table pago (
+  idPago bigint not null auto_increment primary key,
+  elemento int not null,
+  idElemento bigint not null,
+  idFormaPago int not null,
+  monto double not null default 0,
+  fecha datetime not null default '0001-01-01 00:00:00',
+  fechaElemento datetime not null default '0001-01-01 00:00:00',
+  maquina varchar(100) not null default '',
+  estatus int not null default 0,
+  comision double not null default 0,
+  cambio double not null default 0,
+  referencia varchar(100) not null default '',
+  usuarioReportar varchar(100) not null default '',
+  usuario varchar(100) not null default '',
+  consecutivoElemento int not null default 0,
+  idSucursalElemento bigint not null default 0,
+  numeroViaje int not null default 0
+);
+
+create table pagoconsolidado (
+  idPagoConsolidado bigint not null,
+  elemento int not null,
+  idElemento bigint not null,
+  monto double not null default 0,
+  fecha datetime not null default '0001-01-01 00:00:00',
+  fechaElemento datetime not null default '0001-01-01 00:00:00',
+  estatus int not null default 0,
+  consecutivoElemento int not null default 0,
+  tipoElemento int not null default 0,
+  totalConsolidado double not null default 0,
+  usuarioReportar varchar(100) not null default '',
+  usuario varchar(100) not null default '',
+  referencia varchar(100) not null default '',
+  idSucursalElemento bigint not null default 0
+);
+
+create table despago (
+  idDespago int not null auto_increment primary key,
+  consecutivo int not null,
+  elemento int not null,
+  idElemento bigint not null,
+  monto double not null default 0,
+  fechaElemento datetime not null default '0001-01-01 00:00:00',
+  maquina varchar(100) not null default '',
+  idSucursal bigint not null,
+  consecutivoElemento int not null default 0,
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  motivo varchar(255) not null default ''
+);
+
+create table remision (
+  idRemision bigint not null primary key,
+  numeroCotizacion int not null default 0,
+  consecutivo int not null default 0,
+  tipo int not null default 1,
+  idCliente bigint not null default 0,
+  idDomicilio bigint not null default 0,
+  fechaEntrega datetime not null default '0001-01-01 00:00:00',
+  idSucursal bigint not null default 0,
+  recibe varchar(100) not null default '',
+  estatus int not null default 0,
+  descuento double not null default 0,
+  monto double not null default 0,
+  iva double not null default 0,
+  parametro double not null default 0,
+  envio double not null default 0,
+  envioDomingo double not null default 0,
+  total double not null default 0,
+  impreso int not null default 0,
+  atiende varchar(100) not null default '',
+  entrega datetime not null default '0001-01-01 00:00:00',
+  fechaPago datetime not null default '0001-01-01 00:00:00',
+  motivoCancelacion varchar(255) not null default '',
+  llaveComprobante varchar(100) not null default '',
+  esFrente int not null default 0,
+  fleteDomingo double not null default 0,
+  pagado int not null default 0,
+  envioExpress double not null default 0,
+  envioCredito int not null default 0,
+  mejoravit int not null default 0,
+  montosCeros int not null default 0,
+  numeroImpresion int not null default 0,
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  usuarioCancelacion varchar(100) not null default '',
+  fechaCancelacion datetime not null default '0001-01-01 00:00:00',
+  comentarios varchar(255) not null default '',
+  usuarioPago varchar(100) not null default '',
+  sucursalPago bigint null,
+  esTransferencia int not null default 0,
+  equipoDeSeguridad int not null default 0
+);
+
+create table remisionlectura like remision;
+
+create table envio (
+  idEnvio bigint not null,
+  idRemision bigint not null,
+  consecutivo int not null default 0,
+  fechaEntrega datetime not null default '0001-01-01 00:00:00',
+  idSucursalOrigen bigint not null default 0,
+  tipo int not null default 1,
+  modoEnvio int not null default 1,
+  total double not null default 0,
+  abono double not null default 0,
+  restante double not null default 0,
+  montosCeros int not null default 0,
+  idSucursalDestino bigint not null default 0,
+  envia varchar(100) not null default '',
+  comentarios varchar(255) not null default '',
+  estatus int not null default 0,
+  numeroImpresion int not null default 0,
+  fechaCargado datetime not null default '0001-01-01 00:00:00',
+  fechaEnRuta datetime not null default '0001-01-01 00:00:00',
+  fechaEntregado datetime not null default '0001-01-01 00:00:00',
+  observacionesSalida varchar(255) not null default '',
+  chofer bigint not null default -1,
+  checador bigint not null default -1,
+  observacionesEntrega varchar(255) not null default '',
+  motivoCancelacion varchar(255) not null default '',
+  fechaCancelacion datetime not null default '0001-01-01 00:00:00',
+  usuarioCancelacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  usuarioModificacion varchar(100) not null default '',
+  fechaModificacion datetime not null default '0001-01-01 00:00:00',
+  fechaProceso datetime not null default '0001-01-01 00:00:00',
+  fechaBloqueo datetime not null default '0001-01-01 00:00:00',
+  idCamion bigint not null default -1,
+  fechaPago datetime not null default '0001-01-01 00:00:00',
+  usuarioPago varchar(100) not null default '',
+  usuarioClienteLleva varchar(100) null,
+  fechaClienteLleva datetime null,
+  reservado int not null default 0,
+  numeroViaje int not null default 1,
+  viajeCompleto int not null default 0,
+  viajePagado int not null default 0,
+  esFaltante int not null default 0,
+  abonoOriginal double not null default 0,
+  faltanteOriginal double not null default 0,
+  montoOriginal double not null default 0
+);
+
+create table ticket (
+  idTicket bigint not null primary key,
+  consecutivo int not null default 0,
+  estatus int not null default 0,
+  pagado int not null default 0
+);

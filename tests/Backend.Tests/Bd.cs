@@ -1,0 +1,49 @@
+using Common.Cache;
+using Common.Entities;
+using Common.ValueObjects;
+using DataAccess.Repositories;
+using MySql.Data.MySqlClient;
+using System;
+using System.Data;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Backend.Tests
+{
+    // Deja las cinco bases vacias antes de cada prueba y ejecuta SQL de preparacion y de revision.
+    public abstract class Bd
+    {
+        protected Bd()
+        {
+            foreach (TipoConexion tipo in Enum.GetValues(typeof(TipoConexion)))
+            {
+                var variable = "CONEXION_" + tipo.ToString().ToUpper();
+                if (Environment.GetEnvironmentVariable(variable) == null)
+                    Environment.SetEnvironmentVariable(variable, "server=127.0.0.1;user id=backend;password=backend;database=" + tipo.ToString().ToLower());
+                var tablas = consultar(tipo, "select table_name from information_schema.tables where table_schema=database()");
+                foreach (DataRow fila in tablas.Rows)
+                    ejecutar(tipo, "truncate table `" + fila[0] + "`");
+            }
+            UsuarioLoginCache.idUsuario = 7;
+            UsuarioLoginCache.username = "prueba";
+            UsuarioLoginCache.sucursalActual = new Sucursal { idSucursal = 1 };
+        }
+
+        protected static int ejecutar(TipoConexion tipo, string sql)
+        {
+            return new RepositorioMaestro().ExecuteNonQuery(sql, tipo);
+        }
+
+        protected static DataTable consultar(TipoConexion tipo, string sql)
+        {
+            return new RepositorioMaestro().ExecuteReader(sql, tipo);
+        }
+
+        protected static string valor(TipoConexion tipo, string sql)
+        {
+            var dt = consultar(tipo, sql);
+            return dt.Rows.Count == 0 ? null : dt.Rows[0][0].ToString();
+        }
+    }
+}

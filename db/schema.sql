@@ -195,3 +195,57 @@ create table ticket (
   estatus int not null default 0,
   pagado int not null default 0
 );
+
+create table producto (
+  idProducto bigint not null primary key,
+  descripcion varchar(255) not null default '',
+  codigoInterno varchar(50) not null default '',
+  productoReferencia bigint not null default 0,
+  cantidadVenta double not null default 1,
+  existencia double not null default 0,
+  precioVenta double not null default 0,
+  codigoFiscal varchar(20) not null default '',
+  tasaCuota double not null default 0,
+  idUnidadMedida int not null default 0,
+  idUnidad int not null default 0,
+  objImpuesto varchar(5) not null default '',
+  impuesto varchar(5) not null default '',
+  tipoFactor varchar(10) not null default ''
+);
+
+create table orden (
+  idOrden bigint not null primary key,
+  consecutivo int not null,
+  tipoOrden int not null,
+  idProveedor bigint not null default 0,
+  idSucursal bigint not null,
+  fechaEntrega datetime not null default '0001-01-01 00:00:00',
+  estatus int not null default 0,
+  metodoSurtido int not null default 0,
+  comentarios varchar(255) not null default '',
+  maquina varchar(100) not null default '',
+  referenciaOrden varchar(100) not null default '',
+  solicitante varchar(100) not null default '',
+  usuarioSurtido varchar(100) not null default '',
+  fechaSurtido datetime not null default '0001-01-01 00:00:00',
+  motivoCancelacion varchar(255) not null default '',
+  usuarioCancelacion varchar(100) not null default '',
+  fechaCancelacion datetime not null default '0001-01-01 00:00:00',
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  fechaModificacion datetime not null default '0001-01-01 00:00:00',
+  usuarioModificacion varchar(100) not null default ''
+);
+
+create table productoorden (
+  idProductoOrden int not null auto_increment primary key,
+  idOrden bigint not null,
+  idProducto bigint not null,
+  cantidadSolicitada double not null default 0,
+  cantidadSurtida double not null default 0,
+  precioCompraActual double not null default 0,
+  precioCompraOrden double not null default 0,
+  idSucursal bigint not null default 0,
+  estatusProducto int not null default 0,
+  productoReferencia bigint not null default 0
+);

@@ -249,3 +249,31 @@ create table productoorden (
   estatusProducto int not null default 0,
   productoReferencia bigint not null default 0
 );
+
+create table productosucursal (
+  idProducto bigint not null,
+  idSucursal bigint not null,
+  existencia double not null default 0,
+  primary key (idProducto, idSucursal)
+);
+
+create table ajustesalmacen (
+  idAjusteAlmacen bigint not null auto_increment primary key,
+  idProducto bigint not null,
+  cantidad double not null default 0,
+  descripcion varchar(255) not null default '',
+  idSucursal bigint not null,
+  tipo int not null,
+  fecha datetime not null default '0001-01-01 00:00:00',
+  origen int not null,
+  idUsuario int not null default 0,
+  idCatalogoMovimiento int not null,
+  idOrigen bigint not null default 0,
+  numeroOrigen int not null default 0,
+  cantidadAnterior double not null default 0,
+  cantidadPosterior double not null default 0,
+  cantidadVenta double not null default 0,
+  productoReferenciado bigint not null default 0,
+  identificador int not null,
+  consecutivo int not null
+);

@@ -16,6 +16,7 @@ namespace Backend.Tests
 
         private static Orden orden(TipoOrden tipoOrden, int productos = 1)
         {
+            System.Threading.Thread.Sleep(15);
             var orden = new Orden
             {
                 tipoOrden = tipoOrden, proveedor = new Proveedor { idProveedor = 40 }, sucursalDestino = new Sucursal { idSucursal = 3 },

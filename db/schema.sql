@@ -277,3 +277,185 @@ create table ajustesalmacen (
   identificador int not null,
   consecutivo int not null
 );
+
+create table movimientosucursal (
+  idMovimientoSucursal bigint not null primary key,
+  idEntidad bigint not null,
+  descripcion varchar(255) not null default '',
+  tipoMovimiento int not null default 0,
+  modoMovimiento int not null default 0,
+  codigoModelo int not null default 0,
+  identificador int not null default 0,
+  idSucursalOrigen bigint not null default 0,
+  estatus int not null default 0,
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  fechaModificacion datetime not null default '0001-01-01 00:00:00',
+  usuarioModificacion varchar(100) not null default ''
+);
+
+create table remisionsucursal (
+  idRemisionSucursal int not null auto_increment primary key,
+  idRemision bigint not null,
+  consecutivo int not null default 0,
+  cliente varchar(255) not null default '',
+  direccion varchar(255) not null default '',
+  fecha datetime not null default '0001-01-01 00:00:00',
+  sucursalOrigen bigint not null default 0,
+  sucursalDestino bigint not null default 0,
+  estatus int not null default 0,
+  fechaEstatus datetime not null default '0001-01-01 00:00:00',
+  pagado int not null default 0,
+  sucursalPago bigint not null default 0,
+  usuarioPago varchar(100) not null default '',
+  estatusVentas int not null default 0,
+  fechaPago datetime not null default '0001-01-01 00:00:00',
+  idCliente bigint not null default 0
+);
+
+create table validacionremisionsucursal (
+  idRemision bigint not null,
+  idSucursal bigint not null,
+  estatus int not null default 0,
+  consecutivo int not null default 0,
+  fechaEstatus datetime not null default '0001-01-01 00:00:00',
+  sucursalDestino bigint not null default 0,
+  pagado int not null default 0,
+  sucursalPago bigint not null default 0,
+  usuarioPago varchar(100) not null default '',
+  estatusVentas int not null default 0,
+  fechaPago datetime not null default '0001-01-01 00:00:00'
+);
+
+create table productoremision (
+  idProductoRemision bigint not null auto_increment primary key,
+  idRemision bigint not null,
+  idProducto bigint not null,
+  cantidad double not null default 0,
+  precio double not null default 0,
+  importe double not null default 0,
+  iva double not null default 0,
+  subtotal double not null default 0,
+  descuento double not null default 0,
+  total double not null default 0,
+  atipica int not null default 0,
+  consecutivoPromocion int not null default 0,
+  idIncidenciaCliente bigint not null default 0,
+  precioCompra double not null default 0
+);
+
+create table productoremisionlectura like productoremision;
+
+create table flujoremision (
+  idRemision bigint not null,
+  estatus int not null default 0,
+  fechaGuardado datetime not null default '0001-01-01 00:00:00',
+  fechaImpreso datetime not null default '0001-01-01 00:00:00',
+  maquinaImpresion varchar(100) not null default '',
+  impresora varchar(100) not null default '',
+  usuarioImpresion varchar(100) not null default '',
+  fechaProceso datetime not null default '0001-01-01 00:00:00',
+  usuarioProceso varchar(100) not null default '',
+  fechaCargando datetime not null default '0001-01-01 00:00:00',
+  usuarioCargando varchar(100) not null default '',
+  fechaRuta datetime not null default '0001-01-01 00:00:00',
+  usuarioRuta varchar(100) not null default '',
+  observacionSalida varchar(255) not null default '',
+  chofer bigint not null default -1,
+  checador bigint not null default -1,
+  idCamion bigint not null default -1,
+  fechaEntregado datetime not null default '0001-01-01 00:00:00',
+  usuarioEntregado varchar(100) not null default '',
+  observacionEntrega varchar(255) not null default '',
+  fechaCancelado datetime not null default '0001-01-01 00:00:00',
+  usuarioCancelado varchar(100) not null default '',
+  motivoCancelacion varchar(255) not null default '',
+  usuarioClienteLleva varchar(100) not null default '',
+  fechaClienteLleva datetime not null default '0001-01-01 00:00:00',
+  usuarioFrente varchar(100) not null default '',
+  fechaFrente datetime not null default '0001-01-01 00:00:00',
+  idSucursalFrente bigint not null default 0,
+  numeroViaje int not null default 1,
+  fechaNoEntregado datetime not null default '0001-01-01 00:00:00',
+  usuarioNoEntregado varchar(100) not null default '',
+  observacionNoEntregado varchar(255) not null default '',
+  costoViaje double not null default 0,
+  viajeCompleto int not null default 0,
+  esFaltante int not null default 0
+);
+
+create table flujoremisionlectura like flujoremision;
+
+create table traspaso (
+  idTraspaso bigint not null primary key,
+  consecutivo int not null default 0,
+  numeroOrden int not null default 0,
+  idSucursalOrigen bigint not null default 0,
+  idSucursalDestino bigint not null default 0,
+  estatus int not null default 0,
+  descuento double not null default 0,
+  monto double not null default 0,
+  iva double not null default 0,
+  total double not null default 0,
+  impreso int not null default 0,
+  numeroImpresion int not null default 0,
+  motivoCancelacion varchar(255) not null default '',
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  usuarioCancelacion varchar(100) not null default '',
+  fechaCancelacion datetime not null default '0001-01-01 00:00:00',
+  usuarioModificacion varchar(100) not null default '',
+  fechaModificacion datetime not null default '0001-01-01 00:00:00',
+  chofer bigint not null default -1,
+  idCamion bigint not null default -1,
+  fechaEntrega datetime not null default '0001-01-01 00:00:00',
+  atendio varchar(100) not null default ''
+);
+
+create table productotraspaso (
+  idProductoTraspaso bigint not null auto_increment primary key,
+  idTraspaso bigint not null,
+  idProducto bigint not null,
+  cantidad double not null default 0,
+  precio double not null default 0,
+  importe double not null default 0,
+  iva double not null default 0,
+  subtotal double not null default 0,
+  descuento double not null default 0,
+  total double not null default 0
+);
+
+create table flujotraspaso (
+  idTraspaso bigint not null,
+  estatus int not null default 0,
+  fechaGuardado datetime not null default '0001-01-01 00:00:00',
+  fechaImpreso datetime not null default '0001-01-01 00:00:00',
+  maquinaImpresion varchar(100) not null default '',
+  impresora varchar(100) not null default '',
+  usuarioImpresion varchar(100) not null default '',
+  fechaProceso datetime not null default '0001-01-01 00:00:00',
+  usuarioProceso varchar(100) not null default '',
+  fechaCargando datetime not null default '0001-01-01 00:00:00',
+  usuarioCargando varchar(100) not null default '',
+  fechaRuta datetime not null default '0001-01-01 00:00:00',
+  usuarioRuta varchar(100) not null default '',
+  observacionSalida varchar(255) not null default '',
+  chofer bigint not null default -1,
+  checador bigint not null default -1,
+  idCamion bigint not null default -1,
+  fechaEntregado datetime not null default '0001-01-01 00:00:00',
+  usuarioEntregado varchar(100) not null default '',
+  observacionEntrega varchar(255) not null default '',
+  fechaCancelado datetime not null default '0001-01-01 00:00:00',
+  usuarioCancelado varchar(100) not null default '',
+  motivoCancelacion varchar(255) not null default '',
+  numeroViaje int not null default 1,
+  fechaClienteLleva datetime null,
+  usuarioClienteLleva varchar(100) not null default '',
+  fechaNoEntregado datetime not null default '0001-01-01 00:00:00',
+  usuarioNoEntregado varchar(100) not null default '',
+  observacionNoEntregado varchar(255) not null default '',
+  costoViaje double not null default 0,
+  viajeCompleto int not null default 0,
+  esFaltante int not null default 0
+);

@@ -459,3 +459,136 @@ create table flujotraspaso (
   viajeCompleto int not null default 0,
   esFaltante int not null default 0
 );
+
+create table productoenvio (
+  idProductoEnvio bigint not null auto_increment primary key,
+  idEnvio bigint not null,
+  idProducto bigint not null,
+  cantidad double not null default 0,
+  cantidadEnviar double not null default 0,
+  precio double not null default 0,
+  importe double not null default 0,
+  iva double not null default 0,
+  subtotal double not null default 0,
+  descuento double not null default 0,
+  total double not null default 0,
+  atipica int not null default 0,
+  consecutivoPromocion int not null default 0,
+  idIncidenciaCliente bigint not null default 0,
+  precioCompra double not null default 0
+);
+
+create table unidadmedida (
+  idUnidadMedida int not null primary key,
+  claveUnidadMedida varchar(10) not null default ''
+);
+
+create table cfdiunidad (
+  idUnidad int not null primary key,
+  unidad varchar(50) not null default ''
+);
+
+create table comentarioremision (
+  idComentarioRemision bigint not null auto_increment primary key,
+  idRemision bigint not null,
+  comentarios varchar(255) not null default '',
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  elemento int not null default 0
+);
+
+create table faltante (
+  idProducto bigint not null,
+  idSucursal bigint not null,
+  reporta varchar(100) not null default '',
+  estatus int not null default 0,
+  usuarioCreacion varchar(100) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  usuarioAtencion varchar(100) not null default '',
+  fechaAtencion datetime not null default '0001-01-01 00:00:00'
+);
+
+create table empleado (
+  idEmpleado bigint not null primary key,
+  idPersona bigint not null
+);
+
+create table area (
+  idArea int not null primary key,
+  descripcion varchar(100) not null default '',
+  idEmpleado bigint not null default 0,
+  aplicaRequisicion int not null default 0,
+  estatus int not null default 1
+);
+
+create table empleadoarea (
+  idEmpleadoArea int not null auto_increment primary key,
+  idArea int not null,
+  idEmpleado bigint not null
+);
+
+create table productoadquisicion (
+  idProductoAdquisicion bigint not null auto_increment primary key,
+  idAdquisicion bigint not null,
+  idProducto bigint not null,
+  cantidad double not null default 0,
+  precio double not null default 0,
+  importe double not null default 0
+);
+
+create table catalogoadquisicion (
+  codigo varchar(10) not null primary key,
+  descripcion varchar(100) not null default ''
+);
+
+create table adquisicionempleado (
+  idAdquisicionEmpleado bigint not null primary key,
+  idEmpleado bigint not null,
+  codigoConcepto varchar(10) not null,
+  comentarios varchar(255) not null default '',
+  monto double not null default 0,
+  fecha datetime not null default '0001-01-01 00:00:00',
+  estatus int not null default 0,
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  usuarioCreacion varchar(100) not null default '',
+  periodos int not null default 0,
+  consecutivo int not null default 0,
+  idSucursal bigint not null default 0,
+  comentariosEstatus varchar(255) not null default ''
+);
+
+create table requisicion (
+  idRequisicion bigint not null primary key,
+  consecutivo int not null default 0,
+  idSucursal bigint not null default 0,
+  idAreaOrigen int not null,
+  idAreaDestino int not null,
+  estatus int not null default 0,
+  comentarios varchar(255) not null default '',
+  fechaCreacion datetime not null default '0001-01-01 00:00:00',
+  chofer bigint not null default -1,
+  idCamion bigint not null default -1,
+  comentariosEstatus varchar(255) not null default ''
+);
+
+create table telefono (
+  idTelefono bigint not null primary key,
+  telefono varchar(20) not null default ''
+);
+
+create table proveedor (
+  idProveedor bigint not null primary key,
+  idPersona bigint not null,
+  telefono varchar(20) not null default '',
+  contacto varchar(100) not null default '',
+  condicion varchar(100) not null default '',
+  correo varchar(100) not null default '',
+  estatus int not null default 1
+);
+
+create table proveedorproducto (
+  idProveedorProducto bigint not null primary key,
+  idProveedor bigint not null,
+  idProducto bigint not null,
+  fechaCreacion datetime not null default '0001-01-01 00:00:00'
+);

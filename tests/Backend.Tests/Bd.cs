@@ -4,7 +4,10 @@ using Common.ValueObjects;
 using DataAccess.Repositories;
 using MySql.Data.MySqlClient;
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,6 +41,31 @@ namespace Backend.Tests
         protected static DataTable consultar(TipoConexion tipo, string sql)
         {
             return new RepositorioMaestro().ExecuteReader(sql, tipo);
+        }
+
+        private class Consulta : RepositorioMaestro
+        {
+            public Consulta(object[] pares)
+            {
+                parameters = new List<MySqlParameter>();
+                for (int i = 0; i < pares.Length; i += 2)
+                    parameters.Add(new MySqlParameter((string)pares[i], pares[i + 1]));
+            }
+        }
+
+        protected static DataTable leer(StringBuilder sql, params object[] pares)
+        {
+            return new Consulta(pares).ExecuteReaderParameters(sql.ToString());
+        }
+
+        protected static int correr(StringBuilder sql, params object[] pares)
+        {
+            return new Consulta(pares).ExecuteNonQuery(sql.ToString());
+        }
+
+        protected static string filas(DataTable dt, params string[] columnas)
+        {
+            return string.Join("|", dt.Rows.Cast<DataRow>().Select(fila => string.Join(" ", columnas.Select(c => fila[c] is DateTime fecha ? fecha.ToString("yyyy-MM-dd HH:mm:ss") : fila[c]))));
         }
 
         protected static string valor(TipoConexion tipo, string sql)

@@ -33,7 +33,7 @@ namespace Common.Querys
             query.Append("chofer=-1, ");
             query.Append("idCamion=-1, ");
             query.Append("comentariosEstatus='' ");
-            query.Append("where idRequisicion=idRequisicion ");
+            query.Append("where idRequisicion=@idRequisicion ");
             query.Append("and consecutivo=@consecutivo ");
             return query;
         }

@@ -34,12 +34,9 @@ namespace Backend.Tests
 
         private static T producto<T>(double cantidad) where T : new()
         {
-            dynamic producto = new T();
-            producto.idProducto = 2;
-            producto.productoReferencia = 1;
-            producto.cantidadVenta = 5;
-            try { producto.idSucursal = 1; } catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException) { }
-            try { producto.cantidad = cantidad; } catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException) { }
+            var producto = new T();
+            foreach (var (nombre, valor) in new (string, object)[] { ("idProducto", 2L), ("productoReferencia", 1L), ("cantidadVenta", 5.0), ("idSucursal", 1L), ("cantidad", cantidad) })
+                typeof(T).GetProperty(nombre)?.SetValue(producto, valor);
             return producto;
         }
 

@@ -34,7 +34,8 @@ namespace DataAccess.Repositories
         private DataTable leer(string sql, TipoConexion tipoConexion, bool conParametros)
         {
             using (var conexion = obtenerConexion(tipoConexion))
-            using (var adaptador = new MySqlDataAdapter(crearComando(sql, conexion, conParametros)))
+            using (var comando = crearComando(sql, conexion, conParametros))
+            using (var adaptador = new MySqlDataAdapter(comando))
             {
                 var dataTable = new DataTable();
                 adaptador.Fill(dataTable);

@@ -25,8 +25,7 @@ namespace Backend.Tests
                 if (Environment.GetEnvironmentVariable(variable) == null)
                     Environment.SetEnvironmentVariable(variable, "server=127.0.0.1;user id=backend;password=backend;database=" + tipo.ToString().ToLower());
                 var tablas = consultar(tipo, "select table_name from information_schema.tables where table_schema=database()");
-                foreach (DataRow fila in tablas.Rows)
-                    ejecutar(tipo, "truncate table `" + fila[0] + "`");
+                ejecutar(tipo, string.Concat(tablas.Rows.Cast<DataRow>().Select(fila => "truncate table `" + fila[0] + "`;")));
             }
             UsuarioLoginCache.idUsuario = 7;
             UsuarioLoginCache.username = "prueba";

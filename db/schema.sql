@@ -3,7 +3,7 @@
 
 create table formapago (
   idFormaPago int not null primary key,
-  descripcion varchar(100) not null default '',
+  descripcion varchar(100) null default '',
   cantidadMinima double not null default 0,
   comision double not null default 0,
   requiereReferencia int not null default 0
@@ -28,14 +28,14 @@ delimiter ;
 
 create table sucursal (
   idSucursal bigint not null primary key,
-  descripcion varchar(100) not null default ''
+  descripcion varchar(100) null default ''
 );
 
 create table persona (
   idPersona bigint not null primary key,
-  nombre varchar(100) not null default '',
-  apellidoPaterno varchar(100) not null default '',
-  apellidoMaterno varchar(100) not null default '',
+  nombre varchar(100) null default '',
+  apellidoPaterno varchar(100) null default '',
+  apellidoMaterno varchar(100) null default '',
   tipoPersona char(1) not null default 'F'
 );
 
@@ -52,13 +52,13 @@ create table pago (
   monto double not null default 0,
   fecha datetime not null default '0001-01-01 00:00:00',
   fechaElemento datetime not null default '0001-01-01 00:00:00',
-  maquina varchar(100) not null default '',
+  maquina varchar(100) null default '',
   estatus int not null default 0,
   comision double not null default 0,
   cambio double not null default 0,
-  referencia varchar(100) not null default '',
-  usuarioReportar varchar(100) not null default '',
-  usuario varchar(100) not null default '',
+  referencia varchar(100) null default '',
+  usuarioReportar varchar(100) null default '',
+  usuario varchar(100) null default '',
   consecutivoElemento int not null default 0,
   idSucursalElemento bigint not null default 0,
   numeroViaje int not null default 0
@@ -75,9 +75,9 @@ create table pagoconsolidado (
   consecutivoElemento int not null default 0,
   tipoElemento int not null default 0,
   totalConsolidado double not null default 0,
-  usuarioReportar varchar(100) not null default '',
-  usuario varchar(100) not null default '',
-  referencia varchar(100) not null default '',
+  usuarioReportar varchar(100) null default '',
+  usuario varchar(100) null default '',
+  referencia varchar(100) null default '',
   idSucursalElemento bigint not null default 0
 );
 
@@ -88,12 +88,12 @@ create table despago (
   idElemento bigint not null,
   monto double not null default 0,
   fechaElemento datetime not null default '0001-01-01 00:00:00',
-  maquina varchar(100) not null default '',
+  maquina varchar(100) null default '',
   idSucursal bigint not null,
   consecutivoElemento int not null default 0,
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  motivo varchar(255) not null default ''
+  motivo varchar(255) null default ''
 );
 
 create table remision (
@@ -105,7 +105,7 @@ create table remision (
   idDomicilio bigint not null default 0,
   fechaEntrega datetime not null default '0001-01-01 00:00:00',
   idSucursal bigint not null default 0,
-  recibe varchar(100) not null default '',
+  recibe varchar(100) null default '',
   estatus int not null default 0,
   descuento double not null default 0,
   monto double not null default 0,
@@ -115,11 +115,11 @@ create table remision (
   envioDomingo double not null default 0,
   total double not null default 0,
   impreso int not null default 0,
-  atiende varchar(100) not null default '',
+  atiende varchar(100) null default '',
   entrega datetime not null default '0001-01-01 00:00:00',
   fechaPago datetime not null default '0001-01-01 00:00:00',
-  motivoCancelacion varchar(255) not null default '',
-  llaveComprobante varchar(100) not null default '',
+  motivoCancelacion varchar(255) null default '',
+  llaveComprobante varchar(100) null default '',
   esFrente int not null default 0,
   fleteDomingo double not null default 0,
   pagado int not null default 0,
@@ -128,12 +128,12 @@ create table remision (
   mejoravit int not null default 0,
   montosCeros int not null default 0,
   numeroImpresion int not null default 0,
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  usuarioCancelacion varchar(100) not null default '',
+  usuarioCancelacion varchar(100) null default '',
   fechaCancelacion datetime not null default '0001-01-01 00:00:00',
-  comentarios varchar(255) not null default '',
-  usuarioPago varchar(100) not null default '',
+  comentarios varchar(255) null default '',
+  usuarioPago varchar(100) null default '',
   sucursalPago bigint null,
   esTransferencia int not null default 0,
   equipoDeSeguridad int not null default 0
@@ -154,29 +154,29 @@ create table envio (
   restante double not null default 0,
   montosCeros int not null default 0,
   idSucursalDestino bigint not null default 0,
-  envia varchar(100) not null default '',
-  comentarios varchar(255) not null default '',
+  envia varchar(100) null default '',
+  comentarios varchar(255) null default '',
   estatus int not null default 0,
   numeroImpresion int not null default 0,
   fechaCargado datetime not null default '0001-01-01 00:00:00',
   fechaEnRuta datetime not null default '0001-01-01 00:00:00',
   fechaEntregado datetime not null default '0001-01-01 00:00:00',
-  observacionesSalida varchar(255) not null default '',
+  observacionesSalida varchar(255) null default '',
   chofer bigint not null default -1,
   checador bigint not null default -1,
-  observacionesEntrega varchar(255) not null default '',
-  motivoCancelacion varchar(255) not null default '',
+  observacionesEntrega varchar(255) null default '',
+  motivoCancelacion varchar(255) null default '',
   fechaCancelacion datetime not null default '0001-01-01 00:00:00',
-  usuarioCancelacion varchar(100) not null default '',
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCancelacion varchar(100) null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  usuarioModificacion varchar(100) not null default '',
+  usuarioModificacion varchar(100) null default '',
   fechaModificacion datetime not null default '0001-01-01 00:00:00',
   fechaProceso datetime not null default '0001-01-01 00:00:00',
   fechaBloqueo datetime not null default '0001-01-01 00:00:00',
   idCamion bigint not null default -1,
   fechaPago datetime not null default '0001-01-01 00:00:00',
-  usuarioPago varchar(100) not null default '',
+  usuarioPago varchar(100) null default '',
   usuarioClienteLleva varchar(100) null,
   fechaClienteLleva datetime null,
   reservado int not null default 0,
@@ -198,19 +198,19 @@ create table ticket (
 
 create table producto (
   idProducto bigint not null primary key,
-  descripcion varchar(255) not null default '',
-  codigoInterno varchar(50) not null default '',
+  descripcion varchar(255) null default '',
+  codigoInterno varchar(50) null default '',
   productoReferencia bigint not null default 0,
   cantidadVenta double not null default 1,
   existencia double not null default 0,
   precioVenta double not null default 0,
-  codigoFiscal varchar(20) not null default '',
+  codigoFiscal varchar(20) null default '',
   tasaCuota double not null default 0,
   idUnidadMedida int not null default 0,
   idUnidad int not null default 0,
-  objImpuesto varchar(5) not null default '',
-  impuesto varchar(5) not null default '',
-  tipoFactor varchar(10) not null default ''
+  objImpuesto varchar(5) null default '',
+  impuesto varchar(5) null default '',
+  tipoFactor varchar(10) null default ''
 );
 
 create table orden (
@@ -222,19 +222,19 @@ create table orden (
   fechaEntrega datetime not null default '0001-01-01 00:00:00',
   estatus int not null default 0,
   metodoSurtido int not null default 0,
-  comentarios varchar(255) not null default '',
-  maquina varchar(100) not null default '',
-  referenciaOrden varchar(100) not null default '',
-  solicitante varchar(100) not null default '',
-  usuarioSurtido varchar(100) not null default '',
+  comentarios varchar(255) null default '',
+  maquina varchar(100) null default '',
+  referenciaOrden varchar(100) null default '',
+  solicitante varchar(100) null default '',
+  usuarioSurtido varchar(100) null default '',
   fechaSurtido datetime not null default '0001-01-01 00:00:00',
-  motivoCancelacion varchar(255) not null default '',
-  usuarioCancelacion varchar(100) not null default '',
+  motivoCancelacion varchar(255) null default '',
+  usuarioCancelacion varchar(100) null default '',
   fechaCancelacion datetime not null default '0001-01-01 00:00:00',
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
   fechaModificacion datetime not null default '0001-01-01 00:00:00',
-  usuarioModificacion varchar(100) not null default ''
+  usuarioModificacion varchar(100) null default ''
 );
 
 create table productoorden (
@@ -261,7 +261,7 @@ create table ajustesalmacen (
   idAjusteAlmacen bigint not null auto_increment primary key,
   idProducto bigint not null,
   cantidad double not null default 0,
-  descripcion varchar(255) not null default '',
+  descripcion varchar(255) null default '',
   idSucursal bigint not null,
   tipo int not null,
   fecha datetime not null default '0001-01-01 00:00:00',
@@ -281,25 +281,25 @@ create table ajustesalmacen (
 create table movimientosucursal (
   idMovimientoSucursal bigint not null primary key,
   idEntidad bigint not null,
-  descripcion varchar(255) not null default '',
+  descripcion varchar(255) null default '',
   tipoMovimiento int not null default 0,
   modoMovimiento int not null default 0,
   codigoModelo int not null default 0,
   identificador int not null default 0,
   idSucursalOrigen bigint not null default 0,
   estatus int not null default 0,
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
   fechaModificacion datetime not null default '0001-01-01 00:00:00',
-  usuarioModificacion varchar(100) not null default ''
+  usuarioModificacion varchar(100) null default ''
 );
 
 create table remisionsucursal (
   idRemisionSucursal int not null auto_increment primary key,
   idRemision bigint not null,
   consecutivo int not null default 0,
-  cliente varchar(255) not null default '',
-  direccion varchar(255) not null default '',
+  cliente varchar(255) null default '',
+  direccion varchar(255) null default '',
   fecha datetime not null default '0001-01-01 00:00:00',
   sucursalOrigen bigint not null default 0,
   sucursalDestino bigint not null default 0,
@@ -307,7 +307,7 @@ create table remisionsucursal (
   fechaEstatus datetime not null default '0001-01-01 00:00:00',
   pagado int not null default 0,
   sucursalPago bigint not null default 0,
-  usuarioPago varchar(100) not null default '',
+  usuarioPago varchar(100) null default '',
   estatusVentas int not null default 0,
   fechaPago datetime not null default '0001-01-01 00:00:00',
   idCliente bigint not null default 0
@@ -322,7 +322,7 @@ create table validacionremisionsucursal (
   sucursalDestino bigint not null default 0,
   pagado int not null default 0,
   sucursalPago bigint not null default 0,
-  usuarioPago varchar(100) not null default '',
+  usuarioPago varchar(100) null default '',
   estatusVentas int not null default 0,
   fechaPago datetime not null default '0001-01-01 00:00:00'
 );
@@ -351,34 +351,34 @@ create table flujoremision (
   estatus int not null default 0,
   fechaGuardado datetime not null default '0001-01-01 00:00:00',
   fechaImpreso datetime not null default '0001-01-01 00:00:00',
-  maquinaImpresion varchar(100) not null default '',
-  impresora varchar(100) not null default '',
-  usuarioImpresion varchar(100) not null default '',
+  maquinaImpresion varchar(100) null default '',
+  impresora varchar(100) null default '',
+  usuarioImpresion varchar(100) null default '',
   fechaProceso datetime not null default '0001-01-01 00:00:00',
-  usuarioProceso varchar(100) not null default '',
+  usuarioProceso varchar(100) null default '',
   fechaCargando datetime not null default '0001-01-01 00:00:00',
-  usuarioCargando varchar(100) not null default '',
+  usuarioCargando varchar(100) null default '',
   fechaRuta datetime not null default '0001-01-01 00:00:00',
-  usuarioRuta varchar(100) not null default '',
-  observacionSalida varchar(255) not null default '',
+  usuarioRuta varchar(100) null default '',
+  observacionSalida varchar(255) null default '',
   chofer bigint not null default -1,
   checador bigint not null default -1,
   idCamion bigint not null default -1,
   fechaEntregado datetime not null default '0001-01-01 00:00:00',
-  usuarioEntregado varchar(100) not null default '',
-  observacionEntrega varchar(255) not null default '',
+  usuarioEntregado varchar(100) null default '',
+  observacionEntrega varchar(255) null default '',
   fechaCancelado datetime not null default '0001-01-01 00:00:00',
-  usuarioCancelado varchar(100) not null default '',
-  motivoCancelacion varchar(255) not null default '',
-  usuarioClienteLleva varchar(100) not null default '',
+  usuarioCancelado varchar(100) null default '',
+  motivoCancelacion varchar(255) null default '',
+  usuarioClienteLleva varchar(100) null default '',
   fechaClienteLleva datetime not null default '0001-01-01 00:00:00',
-  usuarioFrente varchar(100) not null default '',
+  usuarioFrente varchar(100) null default '',
   fechaFrente datetime not null default '0001-01-01 00:00:00',
   idSucursalFrente bigint not null default 0,
   numeroViaje int not null default 1,
   fechaNoEntregado datetime not null default '0001-01-01 00:00:00',
-  usuarioNoEntregado varchar(100) not null default '',
-  observacionNoEntregado varchar(255) not null default '',
+  usuarioNoEntregado varchar(100) null default '',
+  observacionNoEntregado varchar(255) null default '',
   costoViaje double not null default 0,
   viajeCompleto int not null default 0,
   esFaltante int not null default 0
@@ -399,17 +399,17 @@ create table traspaso (
   total double not null default 0,
   impreso int not null default 0,
   numeroImpresion int not null default 0,
-  motivoCancelacion varchar(255) not null default '',
-  usuarioCreacion varchar(100) not null default '',
+  motivoCancelacion varchar(255) null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  usuarioCancelacion varchar(100) not null default '',
+  usuarioCancelacion varchar(100) null default '',
   fechaCancelacion datetime not null default '0001-01-01 00:00:00',
-  usuarioModificacion varchar(100) not null default '',
+  usuarioModificacion varchar(100) null default '',
   fechaModificacion datetime not null default '0001-01-01 00:00:00',
   chofer bigint not null default -1,
   idCamion bigint not null default -1,
   fechaEntrega datetime not null default '0001-01-01 00:00:00',
-  atendio varchar(100) not null default ''
+  atendio varchar(100) null default ''
 );
 
 create table productotraspaso (
@@ -430,31 +430,31 @@ create table flujotraspaso (
   estatus int not null default 0,
   fechaGuardado datetime not null default '0001-01-01 00:00:00',
   fechaImpreso datetime not null default '0001-01-01 00:00:00',
-  maquinaImpresion varchar(100) not null default '',
-  impresora varchar(100) not null default '',
-  usuarioImpresion varchar(100) not null default '',
+  maquinaImpresion varchar(100) null default '',
+  impresora varchar(100) null default '',
+  usuarioImpresion varchar(100) null default '',
   fechaProceso datetime not null default '0001-01-01 00:00:00',
-  usuarioProceso varchar(100) not null default '',
+  usuarioProceso varchar(100) null default '',
   fechaCargando datetime not null default '0001-01-01 00:00:00',
-  usuarioCargando varchar(100) not null default '',
+  usuarioCargando varchar(100) null default '',
   fechaRuta datetime not null default '0001-01-01 00:00:00',
-  usuarioRuta varchar(100) not null default '',
-  observacionSalida varchar(255) not null default '',
+  usuarioRuta varchar(100) null default '',
+  observacionSalida varchar(255) null default '',
   chofer bigint not null default -1,
   checador bigint not null default -1,
   idCamion bigint not null default -1,
   fechaEntregado datetime not null default '0001-01-01 00:00:00',
-  usuarioEntregado varchar(100) not null default '',
-  observacionEntrega varchar(255) not null default '',
+  usuarioEntregado varchar(100) null default '',
+  observacionEntrega varchar(255) null default '',
   fechaCancelado datetime not null default '0001-01-01 00:00:00',
-  usuarioCancelado varchar(100) not null default '',
-  motivoCancelacion varchar(255) not null default '',
+  usuarioCancelado varchar(100) null default '',
+  motivoCancelacion varchar(255) null default '',
   numeroViaje int not null default 1,
   fechaClienteLleva datetime null,
-  usuarioClienteLleva varchar(100) not null default '',
+  usuarioClienteLleva varchar(100) null default '',
   fechaNoEntregado datetime not null default '0001-01-01 00:00:00',
-  usuarioNoEntregado varchar(100) not null default '',
-  observacionNoEntregado varchar(255) not null default '',
+  usuarioNoEntregado varchar(100) null default '',
+  observacionNoEntregado varchar(255) null default '',
   costoViaje double not null default 0,
   viajeCompleto int not null default 0,
   esFaltante int not null default 0
@@ -480,19 +480,19 @@ create table productoenvio (
 
 create table unidadmedida (
   idUnidadMedida int not null primary key,
-  claveUnidadMedida varchar(10) not null default ''
+  claveUnidadMedida varchar(10) null default ''
 );
 
 create table cfdiunidad (
   idUnidad int not null primary key,
-  unidad varchar(50) not null default ''
+  unidad varchar(50) null default ''
 );
 
 create table comentarioremision (
   idComentarioRemision bigint not null auto_increment primary key,
   idRemision bigint not null,
-  comentarios varchar(255) not null default '',
-  usuarioCreacion varchar(100) not null default '',
+  comentarios varchar(255) null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
   elemento int not null default 0
 );
@@ -500,11 +500,11 @@ create table comentarioremision (
 create table faltante (
   idProducto bigint not null,
   idSucursal bigint not null,
-  reporta varchar(100) not null default '',
+  reporta varchar(100) null default '',
   estatus int not null default 0,
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  usuarioAtencion varchar(100) not null default '',
+  usuarioAtencion varchar(100) null default '',
   fechaAtencion datetime not null default '0001-01-01 00:00:00'
 );
 
@@ -515,7 +515,7 @@ create table empleado (
 
 create table area (
   idArea int not null primary key,
-  descripcion varchar(100) not null default '',
+  descripcion varchar(100) null default '',
   idEmpleado bigint not null default 0,
   aplicaRequisicion int not null default 0,
   estatus int not null default 1
@@ -538,23 +538,23 @@ create table productoadquisicion (
 
 create table catalogoadquisicion (
   codigo varchar(10) not null primary key,
-  descripcion varchar(100) not null default ''
+  descripcion varchar(100) null default ''
 );
 
 create table adquisicionempleado (
   idAdquisicionEmpleado bigint not null primary key,
   idEmpleado bigint not null,
   codigoConcepto varchar(10) not null,
-  comentarios varchar(255) not null default '',
+  comentarios varchar(255) null default '',
   monto double not null default 0,
   fecha datetime not null default '0001-01-01 00:00:00',
   estatus int not null default 0,
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
-  usuarioCreacion varchar(100) not null default '',
+  usuarioCreacion varchar(100) null default '',
   periodos int not null default 0,
   consecutivo int not null default 0,
   idSucursal bigint not null default 0,
-  comentariosEstatus varchar(255) not null default ''
+  comentariosEstatus varchar(255) null default ''
 );
 
 create table requisicion (
@@ -564,25 +564,25 @@ create table requisicion (
   idAreaOrigen int not null,
   idAreaDestino int not null,
   estatus int not null default 0,
-  comentarios varchar(255) not null default '',
+  comentarios varchar(255) null default '',
   fechaCreacion datetime not null default '0001-01-01 00:00:00',
   chofer bigint not null default -1,
   idCamion bigint not null default -1,
-  comentariosEstatus varchar(255) not null default ''
+  comentariosEstatus varchar(255) null default ''
 );
 
 create table telefono (
   idTelefono bigint not null primary key,
-  telefono varchar(20) not null default ''
+  telefono varchar(20) null default ''
 );
 
 create table proveedor (
   idProveedor bigint not null primary key,
   idPersona bigint not null,
-  telefono varchar(20) not null default '',
-  contacto varchar(100) not null default '',
-  condicion varchar(100) not null default '',
-  correo varchar(100) not null default '',
+  telefono varchar(20) null default '',
+  contacto varchar(100) null default '',
+  condicion varchar(100) null default '',
+  correo varchar(100) null default '',
   estatus int not null default 1
 );
 

@@ -43,7 +43,9 @@ namespace Backend.Tests
         [Fact]
         public void pagarEscribeEnSucursalCuandoUnoContieneFrente()
         {
-            Assert.True(repositorio.pagar(new List<Pago> { pago(Elemento.Pedido, 20), pago(Elemento.Pedido, 21, true) }, TipoConexion.Default));
+            var sinReferencia = pago(Elemento.Pedido, 20);
+            sinReferencia.referencia = null;
+            Assert.True(repositorio.pagar(new List<Pago> { sinReferencia, pago(Elemento.Pedido, 21, true) }, TipoConexion.Default));
             Assert.True(repositorio.pagar(new List<Pago> { pago(Elemento.Pedido, 22) }, TipoConexion.Default));
 
             Assert.Equal("0:20,0:21,0:22", pagos(TipoConexion.Default));
@@ -53,9 +55,9 @@ namespace Backend.Tests
         [Fact]
         public void pagarDevuelveFalseSiFallaUnPago()
         {
-            var sinReferencia = pago(Elemento.Pedido, 23);
-            sinReferencia.referencia = null;
-            Assert.False(repositorio.pagar(new List<Pago> { sinReferencia }, TipoConexion.Default));
+            var sinFormaPago = pago(Elemento.Pedido, 23);
+            sinFormaPago.formaPago = null;
+            Assert.False(repositorio.pagar(new List<Pago> { sinFormaPago }, TipoConexion.Default));
         }
 
         [Fact]

@@ -148,6 +148,24 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void guardarMovimientosEscribenEnLaSucursalQueLeen()
+        {
+            var recibido = envio(FlujoPedido.EN_RUTA, TipoEnvio.RECIBIDO);
+            recibido.sucursalDestino = new Sucursal { idSucursal = 2 };
+            ejecutar(TipoConexion.Default, "insert into productoorden (idProductoOrden,idOrden,idProducto,cantidadSolicitada,cantidadSurtida) values (1,4,2,10,2)");
+            var orden = new Orden { idOrden = 4, consecutivo = 21, tipoOrden = TipoOrden.COMPRA, sucursal = new Sucursal { idSucursal = 2 } };
+            orden.productosSurtidosOrden = orden.productosOrden = new List<ProductoOrden> { productoOrden(1, EstatusProductoOrden.Incompleto, 6) };
+
+            repositorio.guardarMovimientosFrente(recibido, 0, TipoConexion.Default);
+            repositorio.guardarMovimientosOrdenSurtida(orden, TipoConexion.Default);
+            repositorio.guardarMovimientosOrdenQuitarSurtido(orden, TipoConexion.Default);
+
+            Assert.Equal("100", valor(TipoConexion.Default, "select existencia from productosucursal where idSucursal=1"));
+            Assert.Equal("10 10", existencia(2));
+            Assert.Equal("2 50 40|2 40 60|2 60 10", valor(TipoConexion.Default, "select group_concat(concat_ws(' ',idSucursal,cantidadAnterior,cantidadPosterior) order by idAjusteAlmacen separator '|') from ajustesalmacen"));
+        }
+
+        [Fact]
         public void guardarMovimientosTraspasoSalidaYCancelacion()
         {
             repositorio.guardarMovimientosTraspaso(new TraspasoDTO { idTraspaso = 3, consecutivo = 6, estatus = EstatusVentas.ABIERTO }, new[] { producto<ProductoTraspaso>(2) }, TipoConexion.Default);
@@ -206,7 +224,7 @@ namespace Backend.Tests
             repositorio.guardarMovimientosDevolucion(new Devolucion { idDevolucion = 5, consecutivo = 2, elemento = ElementoDevolucion.LIBRE, sucursal = sucursal, productosDevolucion = new List<ProductoDevolucion> { producto } }, TipoConexion.Default);
             repositorio.guardarMovimientosDevolucion(new Devolucion { idDevolucion = 5, consecutivo = 2, estatus = EstatusVentas.CANCELADO, sucursal = sucursal, productosDevolucion = new List<ProductoDevolucion> { producto } }, TipoConexion.Default);
 
-            Assert.Equal(new[] { "DEVOLUCION: 2;3;0;10;9;100;110;1;5;2;7;1", "DEVOLUCION LIBRE: 2;3;0;10;9;110;120;1;5;2;7;2", "CANCELACION DEVOLUCION: 2;28;1;10;9;120;110;1;5;2;7;1" }, ajustes());
+            Assert.Equal(new[] { "DEVOLUCION: 2;3;0;10;2;100;110;1;5;2;7;1", "DEVOLUCION LIBRE: 2;3;0;10;2;110;120;1;5;2;7;2", "CANCELACION DEVOLUCION: 2;28;1;10;2;120;110;1;5;2;7;1" }, ajustes());
         }
 
         [Fact]
@@ -259,6 +277,25 @@ namespace Backend.Tests
 
             Assert.Equal(new[] { "UNIFORME ADQUISICION: 7;26;1;13;2;100;90;1;10;7;7;1", "CANCELACION ADQUISICION: 7;25;0;13;2;90;100;1;10;7;7;1" }, ajustes());
             Assert.Equal("1", valor(TipoConexion.Default, "select min(idProducto) from ajustesalmacen"));
+        }
+
+        [Fact]
+        public void guardarMovimientosUsanLaConexionQueReciben()
+        {
+            ejecutar(TipoConexion.Matriz, "insert into producto (idProducto,productoReferencia,existencia) values (1,1,100); insert into productosucursal values (1,1,100)");
+            var consumo = producto<ProductoConsumo>(2);
+            consumo.codigoProducto = "P1";
+            var contrario = new MovimientoContrarioDTO { idProducto = 2, productoReferenciado = 1, idSucursal = 1, cantidad = 2, cantidadVenta = 5, tipo = TipoAjuste.ENTRADA, idCatalogoMovimiento = 30 };
+
+            repositorio.guardarMovimientosAdquisicion(new AdquisicionEmpleado { consecutivo = 6, sucursal = sucursal, productosAdquisicion = new List<ProductoAdquisicion> { producto<ProductoAdquisicion>(2) } }, TipoConexion.Matriz);
+            repositorio.guardarMovimientosConsumo(new Consumo { consecutivo = 7, codigoConcepto = "001", sucursal = sucursal, productos = new List<ProductoConsumo> { consumo } }, TipoConexion.Matriz);
+            repositorio.guardarMovimientosVale(new Vale { consecutivo = 3, sucursal = sucursal, productosVale = new List<ProductoVale> { producto<ProductoVale>(2) } }, TipoConexion.Matriz);
+            repositorio.guardarMovimientosContrarios(new List<MovimientoContrarioDTO> { contrario }, TipoConexion.Matriz);
+
+            Assert.Equal("100 90|90 80|80 90|90 80", valor(TipoConexion.Matriz, "select group_concat(concat_ws(' ',cantidadAnterior,cantidadPosterior) order by idAjusteAlmacen separator '|') from ajustesalmacen"));
+            Assert.Equal("80", valor(TipoConexion.Matriz, "select existencia from productosucursal"));
+            Assert.Equal("100 100", existencia());
+            Assert.Empty(ajustes());
         }
 
         [Fact]

@@ -156,11 +156,11 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
-                    parameters.Add(new MySqlParameter("@idSucursal", producto.idSucursal));
+                    parameters.Add(new MySqlParameter("@idSucursal", envio.tipo == TipoEnvio.RECIBIDO ? envio.sucursalDestino.idSucursal : producto.idSucursal));
                     ExecuteNonQuery(update.ToString(), tipoConexion);
                     ajustesAlmacen = new AjustesAlmacen();
                     ajustesAlmacen.idProducto = producto.idProducto;
-                    ajustesAlmacen.idSucursal = producto.idSucursal;
+                    ajustesAlmacen.idSucursal = envio.tipo == TipoEnvio.RECIBIDO ? envio.sucursalDestino.idSucursal : producto.idSucursal;
                     if (envio.estatus == FlujoPedido.PREPARADO || (int)tipoEnvio == -2)
                     {
                         string cadenaRevers = "";
@@ -483,12 +483,12 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
-                    parameters.Add(new MySqlParameter("@idSucursal", producto.idSucursal));
+                    parameters.Add(new MySqlParameter("@idSucursal", orden.sucursal.idSucursal));
                     ExecuteNonQuery(update.ToString(), tipoConexion);
                     
                     ajustesAlmacen = new AjustesAlmacen();
                     ajustesAlmacen.idProducto = producto.idProducto;
-                    ajustesAlmacen.idSucursal = producto.idSucursal;
+                    ajustesAlmacen.idSucursal = orden.sucursal.idSucursal;
                     ajustesAlmacen.descripcion = "ORDEN " + (orden.tipoOrden == TipoOrden.COMPRA ? "COMPRA " : "TRASPASO ") + orden.consecutivo.ToString();
                     ajustesAlmacen.catalogoMovimientos = new CatalogoMovimientos { idCatalogoMovimiento = 1 };
                     ajustesAlmacen.tipo = TipoAjuste.ENTRADA;
@@ -565,7 +565,7 @@ namespace DataAccess.Repositories
                     ajustesAlmacen.idOrigen = devolucion.idDevolucion;
                     ajustesAlmacen.numeroOrigen = devolucion.consecutivo;
                     ajustesAlmacen.productoReferenciado = producto.productoReferencia;
-                    ajustesAlmacen.cantidad = producto.cantidad;
+                    ajustesAlmacen.cantidad = producto.cantidadDevolver;
                     ajustesAlmacen.cantidadAnterior = prevExistencia;
                     ajustesAlmacen.cantidadPosterior = existenciaNueva;
                     ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
@@ -776,7 +776,7 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                     parameters.Add(new MySqlParameter("@idSucursal", adquisicionEmpleado.sucursal.idSucursal));
-                    var dt = ExecuteReaderParameters(selectExistencia.ToString());
+                    var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
                     if (dt.Rows.Count > 0)
                     {
                         DataRow dr = dt.Rows[0];
@@ -794,7 +794,7 @@ namespace DataAccess.Repositories
                         parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                         parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                         parameters.Add(new MySqlParameter("@idSucursal", adquisicionEmpleado.sucursal.idSucursal));
-                        ExecuteNonQuery(update.ToString());
+                        ExecuteNonQuery(update.ToString(), tipoConexion);
                         
                         ajustesAlmacen = new AjustesAlmacen();
                         ajustesAlmacen.idProducto = producto.idProducto;
@@ -819,7 +819,7 @@ namespace DataAccess.Repositories
                         ajustesAlmacen.cantidadPosterior = existenciaNueva;
                         ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
                         ajustesAlmacen.identificador = int.Parse(DateTime.Now.ToString("yyMMdd"));
-                        entityAdd(ajustesAlmacen, default(TipoConexion));
+                        entityAdd(ajustesAlmacen, tipoConexion);
                     }
                 }
             }
@@ -835,7 +835,7 @@ namespace DataAccess.Repositories
             double prevExistencia = 0;
 
             List<ProductoConsumo> productos = consumo.productos.Where(x => x.codigoProducto.Trim().Length > 0).ToList();
-            if (productos != null && productos.Count() > 0)
+            if (productos != null)
             {
                 productos.ForEach(x => x.idProducto = x.productoReferencia);
                 consumo.productos = productos;
@@ -853,7 +853,7 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                     parameters.Add(new MySqlParameter("@idSucursal", consumo.sucursal.idSucursal));
-                    var dt = ExecuteReaderParameters(selectExistencia.ToString());
+                    var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
                     if (dt.Rows.Count > 0)
                     {
                         DataRow dr = dt.Rows[0];
@@ -871,7 +871,7 @@ namespace DataAccess.Repositories
                         parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                         parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                         parameters.Add(new MySqlParameter("@idSucursal", consumo.sucursal.idSucursal));
-                        ExecuteNonQuery(update.ToString());
+                        ExecuteNonQuery(update.ToString(), tipoConexion);
                         
                         ajustesAlmacen = new AjustesAlmacen();
                         ajustesAlmacen.idProducto = producto.idProducto;
@@ -896,7 +896,7 @@ namespace DataAccess.Repositories
                         ajustesAlmacen.cantidadPosterior = existenciaNueva;
                         ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
                         ajustesAlmacen.identificador = int.Parse(DateTime.Now.ToString("yyMMdd"));
-                        entityAdd(ajustesAlmacen, default(TipoConexion));
+                        entityAdd(ajustesAlmacen, tipoConexion);
                     }
                 }
             }
@@ -918,7 +918,7 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                     parameters.Add(new MySqlParameter("@idSucursal", vale.sucursal.idSucursal));
-                    var dt = ExecuteReaderParameters(selectExistencia.ToString());
+                    var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
                     if (dt.Rows.Count > 0)
                     {
                         DataRow dr = dt.Rows[0];
@@ -936,7 +936,7 @@ namespace DataAccess.Repositories
                         parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                         parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
                         parameters.Add(new MySqlParameter("@idSucursal", vale.sucursal.idSucursal));
-                        ExecuteNonQuery(update.ToString());
+                        ExecuteNonQuery(update.ToString(), tipoConexion);
                         
                         ajustesAlmacen = new AjustesAlmacen();
                         ajustesAlmacen.idProducto = producto.idProducto;
@@ -961,7 +961,7 @@ namespace DataAccess.Repositories
                         ajustesAlmacen.cantidadPosterior = existenciaNueva;
                         ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
                         ajustesAlmacen.identificador = int.Parse(DateTime.Now.ToString("yyMMdd"));
-                        entityAdd(ajustesAlmacen, default(TipoConexion));
+                        entityAdd(ajustesAlmacen, tipoConexion);
                     }
                 }
             }
@@ -982,7 +982,7 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferenciado));
                     parameters.Add(new MySqlParameter("@idSucursal", producto.idSucursal));
-                    var dt = ExecuteReaderParameters(selectExistencia.ToString());
+                    var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
                     if (dt.Rows.Count > 0)
                     {
                         DataRow dr = dt.Rows[0];
@@ -1008,7 +1008,7 @@ namespace DataAccess.Repositories
                         parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                         parameters.Add(new MySqlParameter("@idProducto", producto.productoReferenciado));
                         parameters.Add(new MySqlParameter("@idSucursal", producto.idSucursal));
-                        ExecuteNonQuery(update.ToString());
+                        ExecuteNonQuery(update.ToString(), tipoConexion);
                         
                         ajustesAlmacen = new AjustesAlmacen();
                         ajustesAlmacen.idProducto = producto.idProducto;
@@ -1027,7 +1027,7 @@ namespace DataAccess.Repositories
                         ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
                         ajustesAlmacen.identificador = int.Parse(DateTime.Now.ToString("yyMMdd"));
                         ajustesAlmacen.tipo = producto.tipo;
-                        long resultado = entityAdd(ajustesAlmacen, default(TipoConexion));
+                        long resultado = entityAdd(ajustesAlmacen, tipoConexion);
                         result += (int)resultado;
                     }
                 }
@@ -1059,12 +1059,12 @@ namespace DataAccess.Repositories
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
-                    parameters.Add(new MySqlParameter("@idSucursal", producto.idSucursal));
+                    parameters.Add(new MySqlParameter("@idSucursal", orden.sucursal.idSucursal));
                     ExecuteNonQuery(update.ToString(), tipoConexion);
                     
                     ajustesAlmacen = new AjustesAlmacen();
                     ajustesAlmacen.idProducto = producto.idProducto;
-                    ajustesAlmacen.idSucursal = producto.idSucursal;
+                    ajustesAlmacen.idSucursal = orden.sucursal.idSucursal;
                     ajustesAlmacen.descripcion = "SURTIDO REGRESADO - ORDEN " + (orden.tipoOrden == TipoOrden.COMPRA ? "COMPRA " : "TRASPASO ") + orden.consecutivo.ToString();
                     ajustesAlmacen.catalogoMovimientos = new CatalogoMovimientos { idCatalogoMovimiento = 12 };
                     ajustesAlmacen.tipo = TipoAjuste.SALIDA;

@@ -41,15 +41,15 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void pagarEscribeEnSucursalCuandoUnoContieneFrente()
+        public void pagarEscribeEnSucursalUnaVezCadaPagoQueContieneFrente()
         {
             var sinReferencia = pago(Elemento.Pedido, 20);
             sinReferencia.referencia = null;
             Assert.True(repositorio.pagar(new List<Pago> { sinReferencia, pago(Elemento.Pedido, 21, true) }, TipoConexion.Default));
-            Assert.True(repositorio.pagar(new List<Pago> { pago(Elemento.Pedido, 22) }, TipoConexion.Default));
+            Assert.True(repositorio.pagar(new List<Pago> { pago(Elemento.Envio, 22, true), pago(Elemento.Flete, 23), pago(Elemento.Pedido, 24) }, TipoConexion.Matriz));
 
-            Assert.Equal("0:20,0:21,0:22", pagos(TipoConexion.Default));
-            Assert.Equal("0:20,0:21", pagos(TipoConexion.Sucursal));
+            Assert.Equal("0:20,0:21", pagos(TipoConexion.Default));
+            Assert.Equal("0:21,2:22,1:23", pagos(TipoConexion.Sucursal));
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace DataAccess.Repositories
                 foreach(var pago in pagos)
                 {
                     entityAdd(pago, tipoConexion);
-                    if(pagos.Where(x=>x.contieneFrente).Count()>0)
+                    if(pago.contieneFrente && !((pago.elemento == Elemento.Envio || pago.elemento == Elemento.Flete) && tipoConexion == TipoConexion.Matriz))
                     {
                         entityAdd(pago, TipoConexion.Sucursal);
                     }

@@ -6,6 +6,7 @@ using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Xunit;
@@ -65,6 +66,13 @@ namespace Backend.Tests
         protected static string filas(DataTable dt, params string[] columnas)
         {
             return string.Join("|", dt.Rows.Cast<DataRow>().Select(fila => string.Join(" ", columnas.Select(c => fila[c] is DateTime fecha ? fecha.ToString("yyyy-MM-dd HH:mm:ss") : fila[c]))));
+        }
+
+        protected static void conComaDecimal(Action accion)
+        {
+            var cultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+            try { accion(); } finally { CultureInfo.CurrentCulture = cultura; }
         }
 
         protected static string valor(TipoConexion tipo, string sql)

@@ -124,6 +124,25 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void guardarYSurtirEscribenDecimalesConComaDecimal()
+        {
+            var nueva = orden(TRASPASO);
+            nueva.productosOrden[0].cantidadSolicitada = 2.5;
+
+            conComaDecimal(() =>
+            {
+                var guardada = repositorio.guardar(nueva, TipoConexion.Default);
+                var leida = repositorio.buscar(new OrdenDTO { consecutivo = guardada.consecutivo, tipoOrden = TRASPASO }, TipoConexion.Default);
+                leida.productosSurtidosOrden = leida.productosOrden;
+                leida.productosOrden[0].cantidadSurtida = 1.5;
+                leida.productosOrden[0].precioCompraOrden = 6.25;
+                Assert.Equal(guardada.idOrden, repositorio.surtirProductosOrden(leida, TipoConexion.Default));
+            });
+
+            Assert.Equal("2.5 1.5 5.5 6.25 2", valor(TipoConexion.Default, "select concat_ws(' ',cantidadSolicitada,cantidadSurtida,precioCompraActual,precioCompraOrden,estatusProducto) from productoorden"));
+        }
+
+        [Fact]
         public void quitarSurtidoDejaLaOrdenPendienteSinSurtir()
         {
             var guardada = repositorio.guardar(orden(TRASPASO, 2), TipoConexion.Default);

@@ -7,6 +7,7 @@ using Common.Objetos;
 using DataAccess.Contracts;
 using Common;
 using System;
+using System.Globalization;
 using Common.Cache;
 using Common.ValueObjects;
 using MySql.Data.MySqlClient;
@@ -77,7 +78,7 @@ namespace DataAccess.Repositories
                 List<string> values = new List<String>();
                 foreach (var po in orden.productosOrden)
                 {
-                    values.Add(string.Format("({0},{1},{2},{3},{4},{5},{6},{7},{8})", orden.idOrden, po.idProducto, po.cantidadSolicitada, po.cantidadSurtida, po.precioCompraActual, po.precioCompraOrden, po.idSucursal, (int)po.estatusProducto, po.productoReferencia));
+                    values.Add(string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5},{6},{7},{8})", orden.idOrden, po.idProducto, po.cantidadSolicitada, po.cantidadSurtida, po.precioCompraActual, po.precioCompraOrden, po.idSucursal, (int)po.estatusProducto, po.productoReferencia));
                 }
                 insertProductoOrden.Append(String.Join(",", values));
                 insertProductoOrden.Append(";");
@@ -233,7 +234,7 @@ namespace DataAccess.Repositories
                 {
                     estatus = EstatusProductoOrden.Completo;
                 }
-                sql.Add(string.Format("update {0} set cantidadSurtida={1}, estatusProducto={2}, precioCompraOrden={3} where idProductoOrden={4}", Tablas.PRODUCTO_ORDEN, p.cantidadSurtida, (int)estatus, p.precioCompraOrden, p.idProductoOrden));
+                sql.Add(string.Format(CultureInfo.InvariantCulture, "update {0} set cantidadSurtida={1}, estatusProducto={2}, precioCompraOrden={3} where idProductoOrden={4}", Tablas.PRODUCTO_ORDEN, p.cantidadSurtida, (int)estatus, p.precioCompraOrden, p.idProductoOrden));
             }
             var sqlUpdate = string.Join(";", sql);
             var rows = ExecuteNonQuery(sqlUpdate, tipoConexion);

@@ -371,7 +371,7 @@ create table flujoremision (
   usuarioCancelado varchar(100) null default '',
   motivoCancelacion varchar(255) null default '',
   usuarioClienteLleva varchar(100) null default '',
-  fechaClienteLleva datetime not null default '0001-01-01 00:00:00',
+  fechaClienteLleva datetime null default '0001-01-01 00:00:00',
   usuarioFrente varchar(100) null default '',
   fechaFrente datetime not null default '0001-01-01 00:00:00',
   idSucursalFrente bigint not null default 0,

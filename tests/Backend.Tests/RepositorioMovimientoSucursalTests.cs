@@ -91,6 +91,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void registrarRemisionSucursalFaltantesGuardaSuFechaEstatusSinCambiarElRegistroDeUna()
+        {
+            var faltante = remisionSucursal(303, FlujoPedido.EN_RUTA);
+            faltante.fechaEstatus = hoy.AddHours(2);
+
+            repositorio.registrarRemisionSucursalFaltantes(new[] { faltante }, TipoConexion.Local);
+            repositorio.registrarRemisionSucursal(remisionSucursal(304, FlujoPedido.IMPRESO));
+
+            Assert.Equal("303 2026-07-01 12:00:00|304 2026-07-01 10:00:00", valor(TipoConexion.Local, "select group_concat(concat_ws(' ',idRemision,fechaEstatus) order by idRemisionSucursal separator '|') from remisionsucursal"));
+            Assert.Equal("304", valor(TipoConexion.Internet, "select group_concat(idRemision) from remisionsucursal"));
+        }
+
+        [Fact]
         public void remisionesSucursalLocalesEInternetConSuFrente()
         {
             var remisiones = new List<RemisionSucursal> { remisionSucursal(301, FlujoPedido.EN_RUTA), remisionSucursal(302, FlujoPedido.IMPRESO) };
@@ -140,14 +153,14 @@ namespace Backend.Tests
         {
             ejecutar(TipoConexion.Local, "insert into remision (idRemision,consecutivo,idSucursal,recibe,total) values (320,4,1,'D''Angelo',150.5),(321,5,2,'',0);" +
                 "insert into productoremision (idRemision,idProducto,cantidad,total) values (320,1,2,100),(320,2,1,50.5);" +
-                "insert into flujoremision (idRemision,estatus,numeroViaje,observacionSalida) values (320,4,1,'SIN NOVEDAD'),(320,2,2,'')");
+                "insert into flujoremision (idRemision,estatus,numeroViaje,observacionSalida,fechaClienteLleva) values (320,4,1,'SIN NOVEDAD',null),(320,2,2,'','2026-07-01 11:00:00')");
             ejecutar(TipoConexion.Internet, "insert into remisionlectura (idRemision,consecutivo,idSucursal) values (320,1,1); insert into productoremisionlectura (idRemision,idProducto) values (320,9)");
 
-            Assert.True(repositorio.insertarRemisionesLectura(new[] { remisionSucursal(320, 0), remisionSucursal(321, 0) }, 1));
+            conComaDecimal(() => Assert.True(repositorio.insertarRemisionesLectura(new[] { remisionSucursal(320, 0), remisionSucursal(321, 0) }, 1)));
 
             Assert.Equal("320 4 D'Angelo 150.5 -", valor(TipoConexion.Internet, "select group_concat(concat_ws(' ',idRemision,consecutivo,recibe,total,ifnull(sucursalPago,'-'))) from remisionlectura"));
             Assert.Equal("1 2|2 1", valor(TipoConexion.Internet, "select group_concat(concat_ws(' ',idProducto,cantidad) order by idProducto separator '|') from productoremisionlectura"));
-            Assert.Equal("4 1 SIN NOVEDAD|2 2 ", valor(TipoConexion.Internet, "select group_concat(concat_ws(' ',estatus,numeroViaje,observacionSalida) order by numeroViaje separator '|') from flujoremisionlectura"));
+            Assert.Equal("4 1 SIN NOVEDAD 1|2 2  2026", valor(TipoConexion.Internet, "select group_concat(concat_ws(' ',estatus,numeroViaje,observacionSalida,year(fechaClienteLleva)) order by numeroViaje separator '|') from flujoremisionlectura"));
         }
 
         [Fact]
@@ -161,7 +174,7 @@ namespace Backend.Tests
             ejecutar(TipoConexion.Internet, "insert into sucursal values (1,'Centro'),(2,'Norte')");
             var locales = repositorio.traspasosSucursal(hoy, 0, TipoConexion.Local).ToList();
 
-            Assert.True(repositorio.insertarTraspasoLectura(locales, 1));
+            conComaDecimal(() => Assert.True(repositorio.insertarTraspasoLectura(locales, 1)));
 
             var copiado = repositorio.traspasosSucursal(DateTime.Today, 8, TipoConexion.Internet).Single();
             Assert.Equal(new object[] { 330L, "8 CENTRO NORTE", 13, 2, 99.5, "luis" }, new object[] { copiado.idTraspaso, copiado.filtro, copiado.productos, copiado.paginas, copiado.total, copiado.atendio });

@@ -8,6 +8,7 @@ using Common.ValueObjects;
 using DataAccess.Contracts;
 using MySql.Data.MySqlClient;
 using System.Data;
+using System.Globalization;
 using Common.Objetos;
 using Common.Utils;
 using System.Runtime.InteropServices.ComTypes;
@@ -62,8 +63,8 @@ namespace DataAccess.Repositories
 
             insertRemisionSucursal = new StringBuilder(string.Format(""
                 + "insert into {0} "
-                + "(idRemision,consecutivo,cliente,direccion,fecha,sucursalOrigen,sucursalDestino,estatus) values "
-                + "(@idRemision,@consecutivo,@cliente,@direccion,@fecha,@sucursalOrigen,@sucursalDestino,@estatus)",
+                + "(idRemision,consecutivo,cliente,direccion,fecha,sucursalOrigen,sucursalDestino,estatus,fechaEstatus) values "
+                + "(@idRemision,@consecutivo,@cliente,@direccion,@fecha,@sucursalOrigen,@sucursalDestino,@estatus,@fechaEstatus)",
                 Tablas.REMISION_SUCURSAL));
 
             selectRemisionSucursal = new StringBuilder(string.Format(""
@@ -360,7 +361,7 @@ namespace DataAccess.Repositories
 
         public int registrarRemisionSucursalFaltantes(IEnumerable<RemisionSucursal> remisiones, TipoConexion tipoConexion)
         {
-            insertRemisionSucursal = new StringBuilder(string.Format(""
+            StringBuilder insertRemisionSucursalFaltantes = new StringBuilder(string.Format(""
                 + "insert into {0} "
                 + "(idRemision,consecutivo,cliente,direccion,fecha,sucursalOrigen,sucursalDestino,estatus,fechaEstatus,pagado,sucursalPago,usuarioPago,estatusVentas,fechaPago,idCliente) values ",
                 Tablas.REMISION_SUCURSAL));
@@ -372,15 +373,15 @@ namespace DataAccess.Repositories
                 registrosRemisionesSucursal.Add(
                     string.Format("({0},{1},'{2}','{3}','{4}',{5},{6},{7},'{8}',", remisionSucursal.idRemision, remisionSucursal.consecutivo, escapar(remisionSucursal.cliente),
                     escapar(remisionSucursal.direccion), remisionSucursal.fecha.ToString("yyyy-MM-dd HH:mm:ss"), remisionSucursal.sucursalOrigen, remisionSucursal.sucursalDestino,
-                    (int)remisionSucursal.estatus, remisionSucursal.fecha.ToString("yyyy-MM-dd HH:mm:ss")) +
+                    (int)remisionSucursal.estatus, remisionSucursal.fechaEstatus.ToString("yyyy-MM-dd HH:mm:ss")) +
                     string.Format("{0},{1},'{2}',{3},'{4}',{5})", remisionSucursal.pagado, remisionSucursal.sucursalPago, escapar(remisionSucursal.usuarioPago),
                     (int)remisionSucursal.estatusVentas, remisionSucursal.fechaPago.ToString("yyyy-MM-dd HH:mm:ss"), remisionSucursal.idCliente)
                     );
             }
-            insertRemisionSucursal.Append(string.Join(",", registrosRemisionesSucursal));
-            insertRemisionSucursal.Append(";");
+            insertRemisionSucursalFaltantes.Append(string.Join(",", registrosRemisionesSucursal));
+            insertRemisionSucursalFaltantes.Append(";");
 
-            return ExecuteNonQuery(insertRemisionSucursal.ToString(), tipoConexion);
+            return ExecuteNonQuery(insertRemisionSucursalFaltantes.ToString(), tipoConexion);
         }
 
         public bool insertarRemisionesLectura(IEnumerable<RemisionSucursal> remisiones, long idSucursal)
@@ -426,10 +427,10 @@ namespace DataAccess.Repositories
                     sucursalPago = row["sucursalPago"].ToString().Trim().Length == 0 ? "null" : row["sucursalPago"].ToString();
                     registros.Add
                         (
-                            string.Format("({0},{1},{2},{3},{4},{5},'{6}',", row["idRemision"], row["numeroCotizacion"], row["consecutivo"], row["tipo"], row["idCliente"], row["idDomicilio"], Convert.ToDateTime(row["fechaEntrega"]).ToString("yyyy-MM-dd HH:mm:ss")) +
-                            string.Format("{0},'{1}',{2},{3},{4},{5},{6},{7},{8},{9},{10},", row["idSucursal"], escapar(row["recibe"]), row["estatus"], row["descuento"], row["monto"], row["iva"], row["parametro"], row["envio"], row["envioDomingo"], row["total"], row["impreso"]) +
-                            string.Format("'{0}','{1}','{2}','{3}','{4}',{5},{6},", escapar(row["atiende"]), Convert.ToDateTime(row["entrega"]).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(row["fechaPago"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["motivoCancelacion"]), escapar(row["llaveComprobante"]), row["esFrente"], row["fleteDomingo"]) +
-                            string.Format("{0},{1},{2},{3},{4},{5},'{6}','{7}',", row["pagado"], row["envioExpress"], row["envioCredito"], row["mejoravit"], row["montosCeros"], row["numeroImpresion"], escapar(row["usuarioCreacion"]), Convert.ToDateTime(row["fechaCreacion"]).ToString("yyyy-MM-dd HH:mm:ss")) +
+                            string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5},'{6}',", row["idRemision"], row["numeroCotizacion"], row["consecutivo"], row["tipo"], row["idCliente"], row["idDomicilio"], Convert.ToDateTime(row["fechaEntrega"]).ToString("yyyy-MM-dd HH:mm:ss")) +
+                            string.Format(CultureInfo.InvariantCulture, "{0},'{1}',{2},{3},{4},{5},{6},{7},{8},{9},{10},", row["idSucursal"], escapar(row["recibe"]), row["estatus"], row["descuento"], row["monto"], row["iva"], row["parametro"], row["envio"], row["envioDomingo"], row["total"], row["impreso"]) +
+                            string.Format(CultureInfo.InvariantCulture, "'{0}','{1}','{2}','{3}','{4}',{5},{6},", escapar(row["atiende"]), Convert.ToDateTime(row["entrega"]).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(row["fechaPago"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["motivoCancelacion"]), escapar(row["llaveComprobante"]), row["esFrente"], row["fleteDomingo"]) +
+                            string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},'{6}','{7}',", row["pagado"], row["envioExpress"], row["envioCredito"], row["mejoravit"], row["montosCeros"], row["numeroImpresion"], escapar(row["usuarioCreacion"]), Convert.ToDateTime(row["fechaCreacion"]).ToString("yyyy-MM-dd HH:mm:ss")) +
                             string.Format("'{0}','{1}','{2}','{3}',", escapar(row["usuarioCancelacion"]), Convert.ToDateTime(row["fechaCancelacion"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["comentarios"]), escapar(row["usuarioPago"])) +
                             sucursalPago + $"," +
                             $"{row["esTransferencia"]}," +
@@ -467,7 +468,7 @@ namespace DataAccess.Repositories
                             {
                                 registros.Add
                                     (
-                                        string.Format("({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12})", row["idRemision"], row["idProducto"], row["cantidad"], row["precio"], row["importe"], row["iva"], row["subtotal"], row["descuento"],
+                                        string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12})", row["idRemision"], row["idProducto"], row["cantidad"], row["precio"], row["importe"], row["iva"], row["subtotal"], row["descuento"],
                                         row["total"], row["atipica"], row["consecutivoPromocion"], row["idIncidenciaCliente"], row["precioCompra"])
                                     );
                             }
@@ -509,9 +510,9 @@ namespace DataAccess.Repositories
                                         string.Format("'{0}','{1}','{2}','{3}','{4}','{5}',", escapar(row["impresora"]), escapar(row["usuarioImpresion"]), Convert.ToDateTime(row["fechaProceso"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioProceso"]), Convert.ToDateTime(row["fechaCargando"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioCargando"])) +
                                         string.Format("'{0}','{1}','{2}',{3},{4},{5},", Convert.ToDateTime(row["fechaRuta"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioRuta"]), escapar(row["observacionSalida"]), row["chofer"], row["checador"], row["idCamion"]) +
                                         string.Format("'{0}','{1}','{2}','{3}','{4}',", Convert.ToDateTime(row["fechaEntregado"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioEntregado"]), escapar(row["observacionEntrega"]), Convert.ToDateTime(row["fechaCancelado"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioCancelado"])) +
-                                        string.Format("'{0}','{1}','{2}','{3}','{4}',", escapar(row["motivoCancelacion"]), escapar(row["usuarioClienteLleva"]), Convert.ToDateTime(row["fechaClienteLleva"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioFrente"]), Convert.ToDateTime(row["fechaFrente"]).ToString("yyyy-MM-dd HH:mm:ss")) +
+                                        string.Format("'{0}','{1}','{2}','{3}','{4}',", escapar(row["motivoCancelacion"]), escapar(row["usuarioClienteLleva"]), Convert.ToDateTime(row["fechaClienteLleva"] == DBNull.Value ? DateTime.MinValue : row["fechaClienteLleva"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioFrente"]), Convert.ToDateTime(row["fechaFrente"]).ToString("yyyy-MM-dd HH:mm:ss")) +
                                         string.Format("{0},{1},'{2}','{3}','{4}',", row["idSucursalFrente"], row["numeroViaje"], Convert.ToDateTime(row["fechaNoEntregado"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioNoEntregado"]), escapar(row["observacionNoEntregado"])) +
-                                        string.Format("{0},{1},{2})", row["costoViaje"], row["viajeCompleto"], row["esFaltante"])
+                                        string.Format(CultureInfo.InvariantCulture, "{0},{1},{2})", row["costoViaje"], row["viajeCompleto"], row["esFaltante"])
                                     );
                             }
 
@@ -653,8 +654,8 @@ namespace DataAccess.Repositories
 
                     registros.Add
                         (
-                            string.Format("({0},{1},{2},{3},{4},{5},{6},", row["idTraspaso"], row["consecutivo"], row["numeroOrden"], row["idSucursalOrigen"], row["idSucursalDestino"], row["estatus"], row["descuento"]) +
-                            string.Format("{0},{1},{2},{3},{4},'{5}','{6}','{7}','{8}','{9}','{10}',", row["monto"], row["iva"], row["total"], row["impreso"], row["numeroImpresion"], escapar(row["motivoCancelacion"]), escapar(row["usuarioCreacion"]), Convert.ToDateTime(row["fechaCreacion"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioCancelacion"]), Convert.ToDateTime(row["fechaCancelacion"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioModificacion"])) +
+                            string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5},{6},", row["idTraspaso"], row["consecutivo"], row["numeroOrden"], row["idSucursalOrigen"], row["idSucursalDestino"], row["estatus"], row["descuento"]) +
+                            string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},'{5}','{6}','{7}','{8}','{9}','{10}',", row["monto"], row["iva"], row["total"], row["impreso"], row["numeroImpresion"], escapar(row["motivoCancelacion"]), escapar(row["usuarioCreacion"]), Convert.ToDateTime(row["fechaCreacion"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioCancelacion"]), Convert.ToDateTime(row["fechaCancelacion"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioModificacion"])) +
                             string.Format("'{0}',{1},{2},'{3}','{4}')", Convert.ToDateTime(row["fechaModificacion"]).ToString("yyyy-MM-dd HH:mm:ss"), row["chofer"], row["idCamion"], Convert.ToDateTime(row["fechaEntrega"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["atendio"]))
                         );
                 }
@@ -689,7 +690,7 @@ namespace DataAccess.Repositories
                             {
                                 registros.Add
                                     (
-                                        string.Format("({0},{1},{2},{3},{4},{5},{6},{7},{8})", row["idTraspaso"], row["idProducto"], row["cantidad"], row["precio"], row["importe"], row["iva"], row["subtotal"], row["descuento"], row["total"])
+                                        string.Format(CultureInfo.InvariantCulture, "({0},{1},{2},{3},{4},{5},{6},{7},{8})", row["idTraspaso"], row["idProducto"], row["cantidad"], row["precio"], row["importe"], row["iva"], row["subtotal"], row["descuento"], row["total"])
                                     );
                             }
 
@@ -736,7 +737,7 @@ namespace DataAccess.Repositories
                                         string.Format("'{0}','{1}','{2}',{3},{4},{5},", Convert.ToDateTime(row["fechaRuta"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioRuta"]), escapar(row["observacionSalida"]), row["chofer"], row["checador"], row["idCamion"]) +
                                         string.Format("'{0}','{1}','{2}','{3}','{4}',", Convert.ToDateTime(row["fechaEntregado"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioEntregado"]), escapar(row["observacionEntrega"]), Convert.ToDateTime(row["fechaCancelado"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioCancelado"])) +
                                         string.Format("'{0}','{1}','{2}','{3}','{4}',", escapar(row["motivoCancelacion"]), row["numeroViaje"], Convert.ToDateTime(row["fechaClienteLleva"]).ToString("yyyy-MM-dd HH:mm:ss"), escapar(row["usuarioClienteLleva"]), Convert.ToDateTime(row["fechaNoEntregado"]).ToString("yyyy-MM-dd HH:mm:ss")) +
-                                        string.Format("'{0}','{1}',{2},{3},{4})", escapar(row["usuarioNoEntregado"]), escapar(row["observacionNoEntregado"]), row["costoViaje"], row["viajeCompleto"], row["esFaltante"])
+                                        string.Format(CultureInfo.InvariantCulture, "'{0}','{1}',{2},{3},{4})", escapar(row["usuarioNoEntregado"]), escapar(row["observacionNoEntregado"]), row["costoViaje"], row["viajeCompleto"], row["esFaltante"])
                                     );
                             }
 

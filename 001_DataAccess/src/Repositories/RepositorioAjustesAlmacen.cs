@@ -153,14 +153,15 @@ namespace DataAccess.Repositories
                             }
                         }
                     }
+                    long idSucursalExistencia = envio.tipo == TipoEnvio.RECIBIDO ? envio.sucursalDestino.idSucursal : producto.idSucursal;
                     parameters.Clear();
                     parameters.Add(new MySqlParameter("@existencia", existenciaNueva));
                     parameters.Add(new MySqlParameter("@idProducto", producto.productoReferencia));
-                    parameters.Add(new MySqlParameter("@idSucursal", envio.tipo == TipoEnvio.RECIBIDO ? envio.sucursalDestino.idSucursal : producto.idSucursal));
+                    parameters.Add(new MySqlParameter("@idSucursal", idSucursalExistencia));
                     ExecuteNonQuery(update.ToString(), tipoConexion);
                     ajustesAlmacen = new AjustesAlmacen();
                     ajustesAlmacen.idProducto = producto.idProducto;
-                    ajustesAlmacen.idSucursal = envio.tipo == TipoEnvio.RECIBIDO ? envio.sucursalDestino.idSucursal : producto.idSucursal;
+                    ajustesAlmacen.idSucursal = idSucursalExistencia;
                     if (envio.estatus == FlujoPedido.PREPARADO || (int)tipoEnvio == -2)
                     {
                         string cadenaRevers = "";

@@ -39,7 +39,6 @@ namespace DataAccess.Repositories
         {
             long resultado = 0;
             parameters = new List<MySqlParameter>();
-            parameters.Clear();
             parameters.Add(new MySqlParameter("@idProducto", ajustesAlmacen.idProducto));
             parameters.Add(new MySqlParameter("@cantidad", ajustesAlmacen.cantidad));
             parameters.Add(new MySqlParameter("@descripcion", ajustesAlmacen.descripcion));
@@ -74,10 +73,7 @@ namespace DataAccess.Repositories
         private int obtenerConsecutivo(AjustesAlmacen ajustesAlmacen, TipoConexion tipoConexion)
         {
             var dt = ExecuteReader("select ifnull(max(consecutivo),0) as consecutivo from " + Objetos.Tablas.AJUSTES_ALMACEN + " where " + string.Format(" identificador={0} and idCatalogoMovimiento={1} and idSucursal={2};", ajustesAlmacen.identificador, ajustesAlmacen.catalogoMovimientos.idCatalogoMovimiento, ajustesAlmacen.idSucursal), tipoConexion);
-            int consecutivoActual = int.Parse(dt.Rows[0]["consecutivo"].ToString()) + 1;
-
-
-            return consecutivoActual;
+            return int.Parse(dt.Rows[0]["consecutivo"].ToString()) + 1;
         }
 
         public IEnumerable<AjustesAlmacen> entityList()
@@ -164,12 +160,12 @@ namespace DataAccess.Repositories
                     ajustesAlmacen.idSucursal = idSucursalExistencia;
                     if (envio.estatus == FlujoPedido.PREPARADO || (int)tipoEnvio == -2)
                     {
-                        string cadenaRevers = "";
+                        string cadenaReenvio = "";
                         if ((int)tipoEnvio == -2)
                         {
-                            cadenaRevers = " REENVIO";
+                            cadenaReenvio = " REENVIO";
                         }
-                        ajustesAlmacen.descripcion = "CANCELACION FRENTE " + cadenaTipoRemision(envio.remision.tipo) + ": " + envio.remision.consecutivo.ToString() + cadenaRevers;
+                        ajustesAlmacen.descripcion = "CANCELACION FRENTE " + cadenaTipoRemision(envio.remision.tipo) + ": " + envio.remision.consecutivo.ToString() + cadenaReenvio;
                         ajustesAlmacen.catalogoMovimientos = new CatalogoMovimientos { idCatalogoMovimiento = 16 };
                         ajustesAlmacen.tipo = TipoAjuste.SALIDA;
                         if (envio.tipo == TipoEnvio.RECIBIDO)
@@ -232,10 +228,10 @@ namespace DataAccess.Repositories
                 var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
                 if (dt.Rows.Count > 0)
                 {
-                    string arg = vieneDeModificacion ? "-AJUSTE" : "";
+                    string cadenaModificacion = vieneDeModificacion ? "-AJUSTE" : "";
                     if (remisionDTO.vieneDeRehabilitar)
                     {
-                        arg = "-REHABILITACIÓN";
+                        cadenaModificacion = "-REHABILITACIÓN";
                         remisionDTO.estatus = EstatusVentas.ABIERTO;
                     }
                     double cantidadAjuste = 0;
@@ -279,7 +275,7 @@ namespace DataAccess.Repositories
                     }
                     else
                     {
-                        ajustesAlmacen.descripcion = remisionDTO.tipoRemision.descripcion + ": " + remisionDTO.consecutivo.ToString() + arg;
+                        ajustesAlmacen.descripcion = remisionDTO.tipoRemision.descripcion + ": " + remisionDTO.consecutivo.ToString() + cadenaModificacion;
                         ajustesAlmacen.catalogoMovimientos = new CatalogoMovimientos { idCatalogoMovimiento = 5 };
                         ajustesAlmacen.tipo = TipoAjuste.SALIDA;
                         if (vieneDeModificacion)
@@ -619,7 +615,6 @@ namespace DataAccess.Repositories
             double existenciaActual = 0;
             double existenciaNueva = 0;
             double prevExistencia = 0;
-            parameters.Clear();
             parameters.Add(new MySqlParameter("@idProducto", ajustesAlmacen.productoReferenciado));
             parameters.Add(new MySqlParameter("@idSucursal", ajustesAlmacen.idSucursal));
             var dt = ExecuteReaderParameters(selectExistencia.ToString(), tipoConexion);
@@ -901,8 +896,7 @@ namespace DataAccess.Repositories
                     }
                 }
             }
-            int result = 0;
-            return result;
+            return 0;
         }
 
         public int guardarMovimientosVale(Vale vale, TipoConexion tipoConexion)
@@ -1028,8 +1022,7 @@ namespace DataAccess.Repositories
                         ajustesAlmacen.cantidadVenta = producto.cantidadVenta;
                         ajustesAlmacen.identificador = int.Parse(DateTime.Now.ToString("yyMMdd"));
                         ajustesAlmacen.tipo = producto.tipo;
-                        long resultado = entityAdd(ajustesAlmacen, tipoConexion);
-                        result += (int)resultado;
+                        result += (int)entityAdd(ajustesAlmacen, tipoConexion);
                     }
                 }
             }

@@ -21,8 +21,7 @@ namespace DataAccess.Repositories
         public IEnumerable<FormaPago> entityList()
         {
             List<FormaPago> formasPago = new List<FormaPago>();
-            DataTable dt = new DataTable();
-            dt = ExecuteReader(selectCatalogo, TipoConexion.Matriz);
+            DataTable dt = ExecuteReader(selectCatalogo, TipoConexion.Matriz);
             if (dt.Rows.Count > 0)
             {
                 foreach (DataRow row in dt.Rows)

@@ -41,8 +41,7 @@ namespace DataAccess.Repositories
                 parameters.Add(new MySqlParameter("@idFolio", orden.tipoOrden == TipoOrden.NormalPedido ? 18 : 19));
                 parameters.Add(new MySqlParameter("@idSucursal", UsuarioLoginCache.sucursalActual.idSucursal));
                 parameters.Add(new MySqlParameter("@CODIGO_MODELO", orden.CODIGO_MODELO));
-                var dataTable = new DataTable();
-                dataTable = ExecuteReaderParameters(selectSecuenciaIdentificador.ToString(), tipoConexion);
+                var dataTable = ExecuteReaderParameters(selectSecuenciaIdentificador.ToString(), tipoConexion);
                 if (dataTable == null || dataTable.Rows.Count == 0)
                 {
                     return ordenConsecutivo;
@@ -132,21 +131,21 @@ namespace DataAccess.Repositories
                 //Buscando los productos de esta orden
                 parameters.Clear();
                 parameters.Add(new MySqlParameter("@idOrden", orden.idOrden));
-                var dataTable2 = ExecuteReaderParameters(new ConsultaOrden().buscarProductosOrden().ToString(), tipoConexion);
-                if(dataTable2.Rows.Count > 0)
+                var dataTableProductos = ExecuteReaderParameters(new ConsultaOrden().buscarProductosOrden().ToString(), tipoConexion);
+                if(dataTableProductos.Rows.Count > 0)
                 {
                     int maxEntry = 13;
-                    int val = 1;
-                    int cont = 1;
-                    int idProducto = 0;
+                    int pagina = 1;
+                    int posicionPagina = 1;
+                    int contador = 0;
                     List<ProductoOrden> productosOrden = new List<ProductoOrden>();
-                    foreach(DataRow drp in dataTable2.Rows)
+                    foreach(DataRow drp in dataTableProductos.Rows)
                     {
-                        idProducto++;
-                        if(maxEntry - cont == 0)
+                        contador++;
+                        if(maxEntry - posicionPagina == 0)
                         {
-                            cont = 1;
-                            val++;
+                            posicionPagina = 1;
+                            pagina++;
                         }
                         productosOrden.Add(new ProductoOrden {
                             idProductoOrden = int.Parse(drp["idProductoOrden"].ToString()),
@@ -160,12 +159,12 @@ namespace DataAccess.Repositories
                             descripcion = drp["descripcion"].ToString(),
                             codigoInterno = drp["codigoInterno"].ToString(),
                             productoReferencia = long.Parse(drp["productoReferencia"].ToString()),
-                            agrupadorPagina = val,
+                            agrupadorPagina = pagina,
                             estatusProducto = (EstatusProductoOrden) int.Parse(drp["estatusProducto"].ToString()),
                             cantidadVenta = double.Parse(drp["cantidadVenta"].ToString()),
-                            contador = idProducto
+                            contador = contador
                         });
-                        cont++;
+                        posicionPagina++;
                     }
                     orden.productosOrden = productosOrden;
                 }

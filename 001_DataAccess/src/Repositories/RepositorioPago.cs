@@ -135,8 +135,8 @@ namespace DataAccess.Repositories
             DataTable dt = ExecuteReaderParameters(selectIdConsolidado.ToString(), tipoConexion);
             if (dt != null&& dt.Rows.Count>0)
             {
-                var idConsolidado = dt.Rows[0];
-                var idPagoConsolidado=long.Parse(idConsolidado["idPagoConsolidado"].ToString());
+                var row = dt.Rows[0];
+                var idPagoConsolidado=long.Parse(row["idPagoConsolidado"].ToString());
                 if (idPagoConsolidado == 0)
                     return null;
                 parameters.Clear();
@@ -168,13 +168,13 @@ namespace DataAccess.Repositories
             parameters.Add(new MySqlParameter("@idSucursalElemento", pago.idSucursalElemento));
             parameters.Add(new MySqlParameter("@numeroViaje",pago.numeroViaje));
 
-            var idPago = ExecuteNonQuery(insert.ToString(), tipoConexion);
+            var returned = ExecuteNonQuery(insert.ToString(), tipoConexion);
             if ((pago.elemento == Elemento.Envio || pago.elemento == Elemento.Flete) && tipoConexion == TipoConexion.Matriz)
             {
-                idPago = ExecuteNonQuery(insert.ToString(), TipoConexion.Sucursal);
+                returned = ExecuteNonQuery(insert.ToString(), TipoConexion.Sucursal);
             }
 
-            return idPago;
+            return returned;
         }
 
         public bool pagar(IEnumerable<Pago> pagos, TipoConexion tipoConexion)
@@ -206,8 +206,8 @@ namespace DataAccess.Repositories
             DataTable dt = ExecuteReaderParameters(selectSecuenciaIdentificador.ToString(), tipoConexion);
             if (dt != null && dt.Rows.Count > 0)
             {
-                var id = dt.Rows[0];
-                idPagoConsolidado = long.Parse(id["idPagoConsolidado"].ToString());
+                var row = dt.Rows[0];
+                idPagoConsolidado = long.Parse(row["idPagoConsolidado"].ToString());
                 if (idPagoConsolidado == 0)
                     return idPagoConsolidado;
                 StringBuilder sqlInsert = new StringBuilder(string.Format("insert into {0} (idPagoConsolidado,elemento,idElemento,monto,fecha,fechaElemento,estatus,consecutivoElemento,tipoElemento,totalConsolidado,usuarioReportar,usuario,referencia,idSucursalElemento) values ", Tablas.PAGO_CONSOLIDADO));

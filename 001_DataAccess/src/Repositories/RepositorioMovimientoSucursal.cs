@@ -11,7 +11,6 @@ using System.Data;
 using System.Globalization;
 using Common.Objetos;
 using Common.Utils;
-using System.Runtime.InteropServices.ComTypes;
 using Common.Cache;
 using Entities = Common.Entities;
 using ValueObjects = Common.ValueObjects;
@@ -239,7 +238,7 @@ namespace DataAccess.Repositories
         public IEnumerable<RemisionSucursal> remisionesSucursal(DateTime fecha, TipoConexion tipoConexion)
         {
             List<RemisionSucursal> remisiones = new List<RemisionSucursal>();
-            DataTable result = new DataTable();
+            DataTable result;
             parameters = new List<MySqlParameter>();
             parameters.Add(new MySqlParameter("@fecha", fecha.ToString("yyyy-MM-dd")));
 
@@ -571,7 +570,7 @@ namespace DataAccess.Repositories
         public IEnumerable<TraspasoSucursal> traspasosSucursal(DateTime fecha, int consecutivo, TipoConexion tipoConexion)
         {
             List<TraspasoSucursal> traspasos = new List<TraspasoSucursal>();
-            DataTable result = new DataTable();
+            DataTable result;
             parameters = new List<MySqlParameter>();
             parameters.Add(new MySqlParameter("@fecha", fecha.ToString("yyyy-MM-dd")));
 

@@ -230,7 +230,7 @@ namespace Common.Querys
         {
             StringBuilder sql = new StringBuilder();
             sql.Append("insert into flujoremision ");
-            sql.Append(String.Format("select idRemision, {0} , fechaGuardado, fechaImpreso, maquinaImpresion, impresora, usuarioImpresion, now(), usuarioProceso, fechaCargando, '', ", 1));
+            sql.Append(String.Format("select idRemision, {0} , fechaGuardado, fechaImpreso, maquinaImpresion, impresora, usuarioImpresion, now(), usuarioProceso, fechaCargando, '', ", (int)FlujoPedido.IMPRESO));
             sql.Append("fechaRuta, '', '', -1, -1, -1, fechaEntregado, '', '', fechaCancelado, usuarioCancelado, ");
             sql.Append(String.Format("motivoCancelacion, usuarioClienteLleva, fechaClienteLleva, usuarioFrente, fechaFrente, idSucursalFrente, {0},fechaNoEntregado,'','',0,0,@esFaltante ", numeroViaje));
             sql.Append(String.Format("from {0} ", Objetos.Tablas.FLUJO_REMISION));
@@ -293,9 +293,9 @@ namespace Common.Querys
             sql.Append(String.Format("update {0} set ", Objetos.Tablas.FLUJO_REMISION));
 
             if (impreso)
-                sql.Append(String.Format("estatus = {0} ", 1));
+                sql.Append(String.Format("estatus = {0} ", (int)FlujoPedido.IMPRESO));
             else
-                sql.Append(String.Format("estatus = {0} ", 0));
+                sql.Append(String.Format("estatus = {0} ", (int)FlujoPedido.GUARDADO));
 
             sql.Append("where idRemision=@idRemision; ");
 

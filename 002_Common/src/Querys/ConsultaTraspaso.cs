@@ -110,7 +110,7 @@ namespace Common.Querys
 
             StringBuilder queryInsert = new StringBuilder();
             queryInsert.Append(string.Format("insert into {0} ", Tablas.FLUJO_TRASPASO));
-            queryInsert.Append(string.Format("select idTraspaso, {0} , fechaGuardado, fechaImpreso, maquinaImpresion, impresora, usuarioImpresion, now(), usuarioProceso, fechaCargando, '', ", 1));
+            queryInsert.Append(string.Format("select idTraspaso, {0} , fechaGuardado, fechaImpreso, maquinaImpresion, impresora, usuarioImpresion, now(), usuarioProceso, fechaCargando, '', ", (Int32)Common.ValueObjects.FlujoPedido.IMPRESO));
             queryInsert.Append("fechaRuta, '', '', -1, -1, -1, fechaEntregado, '', '', fechaCancelado, usuarioCancelado, ");
             queryInsert.Append(string.Format("motivoCancelacion, {0},fechaClienteLleva,usuarioClienteLleva,fechaNoEntregado,'','',0,0,@esFaltante ", numeroViaje ));
             queryInsert.Append(string.Format("from {0} ", Tablas.FLUJO_TRASPASO));

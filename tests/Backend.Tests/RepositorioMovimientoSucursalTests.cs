@@ -101,6 +101,10 @@ namespace Backend.Tests
 
             Assert.Equal("303 2026-07-01 12:00:00|304 2026-07-01 10:00:00", valor(TipoConexion.Local, "select group_concat(concat_ws(' ',idRemision,fechaEstatus) order by idRemisionSucursal separator '|') from remisionsucursal"));
             Assert.Equal("304", valor(TipoConexion.Internet, "select group_concat(idRemision) from remisionsucursal"));
+
+            repositorio.registrarRemisionSucursalFaltantes(repositorio.remisionesSucursal(hoy, TipoConexion.Local), TipoConexion.Internet);
+
+            Assert.Equal("303 2026-07-01 12:00:00|304 2026-07-01 10:00:00|304 2026-07-01 10:00:00", valor(TipoConexion.Internet, "select group_concat(concat_ws(' ',idRemision,fechaEstatus) order by idRemision, idRemisionSucursal separator '|') from remisionsucursal"));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace Common.Querys
         private StringBuilder remisionesSucursal()
         {
             StringBuilder consulta = new StringBuilder();
-            consulta.Append("select A.idRemisionSucursal, A.idRemision, A.consecutivo, A.cliente, A.direccion, A.fecha, A.sucursalOrigen, A.sucursalDestino, A.estatus, ");
+            consulta.Append("select A.idRemisionSucursal, A.idRemision, A.consecutivo, A.cliente, A.direccion, A.fecha, A.sucursalOrigen, A.sucursalDestino, A.estatus, A.fechaEstatus, ");
             consulta.Append("A.sucursalOrigen as idSucursalOrigen, A.sucursalDestino as idSucursalDestino, A.pagado, A.sucursalPago, A.usuarioPago, A.estatusVentas, A.fechaPago, A.idCliente ");
             return consulta;
         }
